@@ -1,0 +1,252 @@
+using System;
+using SimpleJson;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public partial class Mainscene : MonoBehaviour
+{
+    /// <summary>
+    /// Static, so it survives scene loads. It holds the levels already started in the current
+    /// cycle.
+    /// </summary>
+    public static List<int> Randoms = new List<int>();
+
+    private const int MAX_RANK_ITEM_SIZE = 50;
+
+
+	public GameObject self;
+
+    public Sprite[] arr;
+
+    public Transform parents;
+
+    public GameObject rankitem;
+
+    public GameObject ranks;
+    public List<Player> playerlist = new List<Player>();
+    public List<RankItem> RankItems = new List<RankItem>(); 
+    /// <summary>
+    /// Clears static state in gameplay classes before a level loads, because statics outlive
+    /// scenes.
+    /// </summary>
+    public static void ResetParm()
+    {
+        StartTime.ReSetStatic();
+        RandomMonster.ReSetStatic();
+        followTarget.ReSetStatic();
+        HatFollowTarget.Resetparm();
+        RandomPlayer.ResetParm();
+        BombRandomPlayer.ResetParm();
+        BombFollowTarget.Resetparm();
+    }
+
+
+
+    public void MatchUi()
+    {
+        //1334 为项目宽度 , 750为设置的高度
+        float a = 1334f * Screen.width / 750f;
+        float rate=Screen.height / a ;
+        // With rate 1.0, add is 0. With rate 1.2, add is -28, so both offsets become +14 and self
+        // shifts up 14 units.
+        float add= 140f - 140f * rate;
+        self.GetComponent<RectTransform>().offsetMax = new Vector2(GetComponent<RectTransform>().offsetMax.x, -add / 2);
+        self.GetComponent<RectTransform>().offsetMin = new Vector2(GetComponent<RectTransform>().offsetMin.x, -add / 2);
+    }
+
+    private bool isToday(long time)
+	{
+		return Static_Utlas.IsSameDay(Static_Utlas.TimeSpanToDateTime(time / 1000), DateTime.Now);
+	}
+
+    public void SetAdmit()
+    {
+        JsonObject msg = NetworkService.GetJson("uid", NetworkService.Getinstance().uid, "token", NetworkService.Getinstance().token);
+        NetworkService.Getinstance().Request("connector.entryHandler.loadPlayer", msg, arg=>
+         {
+             var player = arg["player"] as JsonObject;
+             // The create time is parsed as a long. StartOneDay is sent only when that time does
+             // not fall on today.
+             if (!isToday(long.Parse(player["create"].ToString())))
+             {
+                 EvriroSdkManager.Instance.DotEventJustOnce_StartApp(1,Login.DOT_EVENT_KEY_StartOneDay);
+             }
+             EvriroSdkManager.Instance.DotEventJustOnce("REGISTER", Login.DOT_EVENT_KEY_REGISTER);
+         },NetworkService.ServerType.Game);
+    }
+
+
+
+    public static bool isenter=false;
+
+    private bool iseenter;
+
+    public void ClickStartBtn()
+    {
+        SetAdmit();
+        ResetParm();
+        // Once levels 1 to 3 have all been started, this press only clears the list and loads
+        // nothing. The next press starts a new cycle.
+        if (Randoms.Count == 3)
+        {
+            Randoms.Clear();
+            return;
+        }
+
+
+        int num = 0;
+        do
+        {
+            // Range(1, 4) yields 1 to 3, used as build indices. The loop ends because fewer than
+            // three are taken here.
+            num = UnityEngine.Random.Range(1, 4);
+
+        } while (Randoms.Contains(num));
+        Randoms.Add(num);
+        SceneManager.LoadScene(num);
+    }
+
+    private void Awake()
+    {
+
+        // Builds a fixed pool of 50 rows once, so positions past 50 are never shown.
+        for (int i = 0; i < MAX_RANK_ITEM_SIZE; i++)
+        {
+            GameObject t = Instantiate(rankitem, parents);
+            RankItems.Add(t.GetComponent<RankItem>());
+        }
+    }
+
+
+    public void ClickExitBtn()
+    {
+        Application.Quit();
+    }
+
+    public void OpenRank()
+    {
+        ranks.SetActive(true);
+
+        JsonObject msg = NetworkService.GetJson();
+        NetworkService.Getinstance().Request("connector.rankHandler.getRank", msg, cd,NetworkService.ServerType.Game);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Refreshes one row per frame, with the own row highlighted, until all pooled rows are
+        // done.
+        if (iseenter)
+        {
+            int index = s;
+            if (index < RankItems.Count)
+            {
+                var obj = RankItems[index];
+
+                if (index < playerlist.Count)
+                {
+                    obj.gameObject.SetActive(true);
+                    var item = playerlist[index];
+                    // selfRank is one-based, so it is compared with index + 1.
+                    obj.SetItem(index + 1, item.CoinNum, item.Name, selfRank == index + 1 ? true : false);
+                }
+                else
+                {
+                    obj.gameObject.SetActive(false);
+                }
+            }
+            else
+            {
+                iseenter = false;
+            }
+            s++;
+        }
+    }
+    int s = 0;
+
+
+    int selfRank = 0;
+    void SetRank()
+    {
+        // First fills every row without a highlight, then Update redoes them one per frame with
+        // the highlight.
+        s = 0;
+        iseenter = true;
+
+        for (int i = 0; i < RankItems.Count; i++)
+        {
+            var obj = RankItems[i];
+
+            if (i < playerlist.Count)
+            {
+                obj.gameObject.SetActive(true);
+                var item = playerlist[i];
+                obj.SetItem(i + 1, item.CoinNum, item.Name, false);
+            }
+            else
+            {
+                obj.gameObject.SetActive(false);
+            }
+        }
+
+        // Here only negative ranks show as unranked; SetSelf also treats 0 that way.
+        if (selfRank < 0)
+        {
+            // Child order of self matters: 1 is the name, 2 is gold, 4 is rank.
+            self.transform.GetChild(4).GetComponent<Text>().text = "未上榜";
+        }
+        else
+        {
+            self.transform.GetChild(4).GetComponent<Text>().text = selfRank + "";
+        }
+
+        self.transform.GetChild(1).GetComponent<Text>().text = Login.login.SelfName;
+
+
+        //更新Self
+        JsonObject msg = NetworkService.GetJson("uid", NetworkService.Getinstance().uid, "token", NetworkService.Getinstance().token);
+        // Gold is fetched fresh from the server rather than taken from Login.coinNum.
+        NetworkService.Getinstance().Request("connector.entryHandler.loadPlayer", msg, arg =>
+        {
+            var player = arg["player"] as JsonObject;
+
+            self.transform.GetChild(2).GetComponent<Text>().text = player["gold"] + "";
+
+        }, NetworkService.ServerType.Game);
+    }
+
+    void SetSelf()
+    {
+        string rank;
+        if (selfRank <= 0)
+        {
+            rank = "未上榜";
+            self.transform.GetChild(4).GetComponent<Text>().text = rank;
+        }
+        else
+        {
+            self.transform.GetChild(4).GetComponent<Text>().text = selfRank + "";
+        }
+
+        self.transform.GetChild(1).GetComponent<Text>().text = Login.login.SelfName;
+        //更新Self
+        JsonObject msg = NetworkService.GetJson("uid", NetworkService.Getinstance().uid, "token", NetworkService.Getinstance().token);
+        NetworkService.Getinstance().Request("connector.entryHandler.loadPlayer", msg, arg =>
+        {
+            var player = arg["player"] as JsonObject;
+
+            self.transform.GetChild(2).GetComponent<Text>().text = player["gold"] + "";
+
+        }, NetworkService.ServerType.Game);
+    }
+
+
+    public void CloseRank()
+    {
+        ranks.SetActive(false);
+        // Emptied on close so a reopened board starts with no rows from the previous open.
+        playerlist.Clear();
+    }
+}
