@@ -1,5 +1,9 @@
 using UnityEngine;
 
+public interface IBaseSinglton
+{
+}
+
 /// <summary>
 /// Lazy per-type singleton. The first access creates a host GameObject, adds T and calls Init once.
 /// </summary>

@@ -6,7 +6,11 @@ public enum BannerPositionType
     position_both = 0,        // 横竖都有
     position_horizontal = 1,  // 横屏
     position_portrait = 2,    // 竖屏
+    Top,
+    Bottom,
 }
+
+public delegate void OnRewardAdsFinishedHandle();
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Pomelo.DotNetClient;
-using Frankfort.Threading;
 using SimpleJson;
 
 /// <summary>

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using SDK;
 using SimpleJson;
-using Table;
 using UnityEngine.AI;
 public class RandomPlayer: MonoBehaviour
 {
