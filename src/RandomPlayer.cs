@@ -257,6 +257,7 @@ public class RandomPlayer: MonoBehaviour
                 g1.SetActive(false);
                 ranks.SetActive(true);
                 initRank();
+                FindThree();
                 initinterface.SetActive(true);
               
                 JsonObject obj = NetworkService.GetJson("uid", NetworkService.Getinstance().uid, "token", NetworkService.Getinstance().token);

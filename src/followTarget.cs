@@ -90,11 +90,11 @@ public class followTarget : MonoBehaviour
                 }
             }
             RandomMonster._instance.CurrentplayList[index].GetComponent<RoleAttriBute>().cupNum += 1;
-            return RandomMonster._instance.playerlist[index];
+            return RandomMonster._instance.playerlist[RandomMonster._instance.CurrentplayList[index].GetComponent<RoleAttriBute>().index];
         }
         else
         {
-            return RandomMonster._instance.CurrentplayList[RandomMonster._instance.Self];
+            return RandomMonster._instance.CurrentplayList[GetRank()];
         }
      
     }
@@ -244,7 +244,7 @@ public class followTarget : MonoBehaviour
     {
         yield return new WaitForSeconds(0.6f);
         
-        int rankCount = RandomMonster._instance.CurrentplayList[RandomMonster._instance.Self].GetComponent<RoleAttriBute>().CoinNum;
+        int rankCount = RandomMonster._instance.CurrentplayList[GetRank()].GetComponent<RoleAttriBute>().CoinNum;
         StartTime.st.coinRank.transform.GetChild(2).GetComponent<Text>().text = (allcoin + rankCount).ToString();
 
         JsonObject jsonObj = NetworkService.GetJson(new object[]{

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace SimpleJson
@@ -27,6 +28,8 @@ namespace SimpleJson
 
     public static class SimpleJson
     {
+        static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
         /// <summary>Objects come back as JsonObject, arrays as JsonArray, whole numbers as long.</summary>
         public static bool TryDeserializeObject(string json, out object obj)
         {
@@ -100,7 +103,7 @@ namespace SimpleJson
                     sb.Append("null");
                     break;
                 case string s:
-                    sb.Append(JsonSerializer.Serialize(s));
+                    sb.Append(JsonSerializer.Serialize(s, Plain));
                     break;
                 case bool b:
                     sb.Append(b ? "true" : "false");
@@ -110,7 +113,7 @@ namespace SimpleJson
                     bool first = true;
                     foreach (var pair in dict)
                     {
-                        sb.Append(first ? "" : ",").Append(JsonSerializer.Serialize(pair.Key)).Append(':');
+                        sb.Append(first ? "" : ",").Append(JsonSerializer.Serialize(pair.Key, Plain)).Append(':');
                         Write(sb, pair.Value);
                         first = false;
                     }
@@ -131,7 +134,7 @@ namespace SimpleJson
                     sb.Append(number.ToString(null, CultureInfo.InvariantCulture));
                     break;
                 default:
-                    sb.Append(JsonSerializer.Serialize(value.ToString()));
+                    sb.Append(JsonSerializer.Serialize(value.ToString(), Plain));
                     break;
             }
         }

@@ -52,6 +52,11 @@ namespace UnityEngine
         /// <summary>Forgets every object and all engine state (a fresh start of the player).</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear();
             live.Clear();
             coroutines.Clear();
@@ -114,7 +119,8 @@ namespace UnityEngine
             EndOfFrame();
         }
 
-        static void EndOfFrame()
+        /// <summary>Ends the frame in which input was handled: Destroy and scene loads take effect.</summary>
+        public static void EndOfFrame()
         {
             while (destroyQueue.Count > 0)
             {

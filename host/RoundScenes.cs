@@ -1,0 +1,374 @@
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>The three rounds: zombie infection (1), crown grab (2), bomb pass (3).</summary>
+    public static partial class Scenes
+    {
+        static readonly string[] Roles = { "Panda", "Fox", "Bear", "Rabbit", "Tiger", "Monkey", "Koala", "Penguin" };
+
+        /// <summary>Character prefabs; children: 1 body, 3 zombie skin, 4 crown, 5 swim, 6 bomb, 8 self marker.</summary>
+        static GameObject[] Characters(bool withNavTest)
+        {
+            string[] parts = { "Shadow", "Body", "Face", "ZombieSkin", "Crown", "Swim", "Bomb", "Effect", "SelfMarker" };
+            return Many(8, i =>
+            {
+                GameObject c = Obj(Roles[i], prefabs, typeof(NavMeshAgent), typeof(Animator), typeof(CharacterController), typeof(Renderer));
+                if (withNavTest)
+                {
+                    c.AddComponent<NavTest>().enabled = false;
+                }
+                foreach (string part in parts)
+                {
+                    GameObject child = Obj(part, c.transform);
+                    child.SetActive(part == "Shadow" || part == "Body" || part == "Face" || part == "Effect");
+                }
+                return c;
+            });
+        }
+
+        /// <summary>13 pots: 12 on a ring round the centre and one in it.</summary>
+        static void Pots(Vector3 center, float radius)
+        {
+            for (int i = 0; i < 13; i++)
+            {
+                float a = i * Mathf.PI / 6;
+                Transform t = Obj("PotSpot" + i).transform;
+                t.gameObject.tag = "pot";
+                t.position = i == 12 ? center : center + new Vector3(Mathf.Cos(a), 0, Mathf.Sin(a)) * radius;
+            }
+        }
+
+        static GameObject[] CoinGroups(Vector3 center)
+        {
+            return Many(2, g =>
+            {
+                GameObject group = Obj("Coins" + g);
+                for (int i = 0; i < 4; i++)
+                {
+                    float a = (g * 4 + i) * Mathf.PI / 4;
+                    GameObject coin = Obj("Coin", group.transform);
+                    coin.tag = "Coin";
+                    coin.transform.position = center + new Vector3(Mathf.Cos(a), 0, Mathf.Sin(a)) * (2.5f + g * 2);
+                }
+                return group;
+            });
+        }
+
+        static Image[] RollImages(GameObject panel, string prefix)
+        {
+            ((RectTransform)panel.transform).sizeDelta = new Vector2(800, 200);
+            return Many(8, i =>
+            {
+                Image image = Picture(prefix + Roles[i], panel.transform);
+                image.rectTransform.anchoredPosition = new Vector2(-400 + i * 100, 0);
+                return image;
+            });
+        }
+
+        /// <summary>The announcement: child 2 the head picture, child 4 the text.</summary>
+        static GameObject Announcement(Transform parent)
+        {
+            GameObject gm = Off(UI("GMobj", parent, typeof(RectTransform)));
+            Picture("GMBg", gm.transform);
+            Label("GMTitle", gm.transform);
+            Picture("GMHead", gm.transform);
+            Picture("GMFrame", gm.transform);
+            Label("GMText", gm.transform);
+            return gm;
+        }
+
+        static GameObject Tips(Transform parent, params string[] texts)
+        {
+            GameObject tips = Off(UI("Tips", parent, typeof(RectTransform)));
+            Picture("TipsBg", tips.transform);
+            for (int i = 0; i < texts.Length; i++)
+            {
+                Off(Label("Tip" + (i + 1), tips.transform, texts[i]).gameObject);
+            }
+            return tips;
+        }
+
+        /// <summary>Eight rank rows: 0 head, 1 name, 2 score, 3 where the coin flies from.</summary>
+        static Transform RankRows(Transform parent)
+        {
+            Transform rows = UI("RankRows", parent, typeof(RectTransform)).transform;
+            for (int i = 0; i < 8; i++)
+            {
+                Transform row = UI("Row" + (i + 1), rows, typeof(RectTransform)).transform;
+                row.localPosition = new Vector3(0, 300 - i * 80, 0);
+                Picture("RowHead", row);
+                Label("RowName" + (i + 1), row);
+                Label("RowScore" + (i + 1), row);
+                Picture("RowCoin", row).transform.localPosition = new Vector3(200, 0, 0);
+            }
+            return rows;
+        }
+
+        static Slider[] Bars(GameObject barAll)
+        {
+            return Many(8, i =>
+            {
+                Slider bar = UI("Bar" + i, barAll.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+                Label("BarName" + i, UI("BarTitle", bar.transform, typeof(RectTransform)).transform);
+                return bar;
+            });
+        }
+
+        static ETCJoystick Joystick(Transform canvas)
+        {
+            return UI("myjoystick", canvas, typeof(RectTransform), typeof(ETCJoystick)).GetComponent<ETCJoystick>();
+        }
+
+        static GameObject CoinPrefab(string name)
+        {
+            return UI(name, prefabs, typeof(RectTransform), typeof(Image));
+        }
+
+        static void Zombie()
+        {
+            Vector3 spawn = new Vector3(-1.23f, 0.25f, -3.85f);
+            Camera cam = MainCamera(spawn + new Vector3(0, 10, -8), new Vector3(50, 0, 0));
+            followTarget follow = cam.gameObject.AddComponent<followTarget>();
+            follow.enabled = false;
+            follow.sound = Clips("zombieMusic", 2);
+            Transform canvas = Canvas().transform;
+            ETCJoystick etc = Joystick(canvas);
+            Pots(spawn, 8f);
+            GameObject[] coins = CoinGroups(spawn);
+            Camera rend = Off(Obj("RenderCamera", null, typeof(Camera))).GetComponent<Camera>();
+            rend.targetTexture = new RenderTexture { name = "WinnerTexture" };
+
+            GameObject game = Obj("Game", null, typeof(StartTime), typeof(RandomMonster));
+            StartTime st = game.GetComponent<StartTime>();
+            RandomMonster rm = game.GetComponent<RandomMonster>();
+            rm.enabled = false;
+            rm.etc = etc;
+            rm.Camera = cam.transform;
+            rm.playerlist.AddRange(Characters(true));
+            rm.image = Many(8, i => Art("head" + Roles[i]));
+
+            st.bg = Picture("Bg", canvas);
+            st.caltime = Label("Countdown", canvas);
+            st.GameDescribe = UI("GameDescribe", canvas, typeof(RectTransform));
+            Label("Describe", st.GameDescribe.transform, "躲避僵尸，收集金币");
+            st.MyselfPic = Picture("MyselfPic", canvas);
+            st.go = UI("Hud", canvas, typeof(RectTransform));
+            for (int i = 0; i < 8; i++)
+            {
+                if (i == 6)
+                {
+                    Label("WinCoins", st.go.transform);
+                }
+                else if (i == 7)
+                {
+                    Off(Picture("WinBadge", st.go.transform).gameObject);
+                }
+                else
+                {
+                    Picture("HudPart" + i, st.go.transform);
+                }
+            }
+            st.exit = Btn("Exit", canvas, st.EndGame);
+            st.fog = Off(Obj("Fog"));
+            st.timer = Label("Timer", Off(UI("TimerPanel", canvas, typeof(RectTransform))).transform);
+            st.timer.gameObject.SetActive(false);
+            st.title = Off(Picture("Title", canvas).gameObject).GetComponent<Image>();
+            st.silderimg = Off(UI("RollPanel", canvas, typeof(RectTransform)));
+            st.img = RollImages(st.silderimg, "Roll");
+            st.GMobj = Announcement(canvas);
+            st.tips = Tips(canvas, "你变成了僵尸，去感染别人吧！", "躲开僵尸，别被感染！");
+            st.numberBar = Off(UI("NumberBar", canvas, typeof(RectTransform)));
+            st.slider = UI("InfectBar", st.numberBar.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+            st.rolenum = Many(8, i => Picture("RoleNum" + i, st.numberBar.transform));
+            st.CoinUI = Off(UI("CoinUI", canvas, typeof(RectTransform)));
+            st.CoinUI.transform.localPosition = new Vector3(300, 600, 0);
+            Picture("CoinBg", st.CoinUI.transform);
+            Picture("CoinIcon", st.CoinUI.transform);
+            Label("MyCoins", st.CoinUI.transform);
+            st.coin = coins;
+            st.colorwin = Picture("ColorWin", canvas);
+            st.endgame = Off(UI("EndGame", canvas, typeof(RectTransform)));
+            st.ranks = Off(UI("RankScreen", canvas, typeof(RectTransform)));
+            st.parents = RankRows(st.ranks.transform);
+            st.coinRank = UI("CoinRank", st.ranks.transform, typeof(RectTransform));
+            Picture("CoinRankBg", st.coinRank.transform);
+            Picture("CoinRankIcon", st.coinRank.transform);
+            Label("TotalGold", st.coinRank.transform);
+            st.AgainBtn = Btn("Again", canvas, st.Again);
+            st.AgainBtn.gameObject.SetActive(false);
+            st.rendcamera = rend;
+            st.raw = Off(UI("WinnerView", canvas, typeof(RectTransform), typeof(RawImage))).GetComponent<RawImage>();
+
+            DealUI deal = UI("DealUI", canvas, typeof(RectTransform), typeof(DealUI), typeof(AudioSource)).GetComponent<DealUI>();
+            deal.coinimage = st.CoinUI.transform.position;
+            deal.RankCoinImage = Picture("RankCoinImage", st.coinRank.transform);
+            deal.barAll = Off(UI("BarAll", canvas, typeof(RectTransform)));
+            deal.bars = Bars(deal.barAll);
+            deal.sprite = CoinPrefab("FlyCoin");
+            deal.music = deal.GetComponent<AudioSource>();
+            deal.audioclip = Clips("zombieSound", 3);
+            deal.mainCamera = cam;
+        }
+
+        /// <summary>What the crown and bomb rounds share: their camera, canvas, screens and DealUIHat.</summary>
+        class HatRound
+        {
+            public Camera cam;
+            public Transform canvas;
+            public ETCJoystick etc;
+            public GameObject g1, ranks, initinterface, main, HidePic, GameDescribe, title, silderimg, GMobj, Destination, coin, go, coinImage;
+            public Transform parentsd;
+            public Image[] img, threeImage;
+            public Text order, DestinationTxt, coinnumber, timer, AllTimer;
+            public Text[] tt;
+            public Sprite[] sprr;
+            public AudioSource music;
+            public Button again, exit;
+        }
+
+        static HatRound BuildHatRound(Vector3 spawn, string prefix)
+        {
+            var r = new HatRound();
+            r.cam = MainCamera(spawn + new Vector3(0, 10, -8), new Vector3(50, 0, 0));
+            r.canvas = Canvas().transform;
+            r.etc = Joystick(r.canvas);
+            Pots(spawn, 9f);
+            r.main = UI("Main", r.canvas, typeof(RectTransform));
+            Picture("MainBg", r.main.transform);
+            r.HidePic = Off(Picture("HidePic", r.canvas).gameObject);
+            r.GameDescribe = UI("GameDescribe", r.canvas, typeof(RectTransform));
+            r.timer = Label("Countdown", r.canvas);
+            r.title = Off(Picture("Title", r.canvas).gameObject);
+            r.silderimg = Off(UI("RollPanel", UI("RollHolder", r.canvas, typeof(RectTransform)).transform, typeof(RectTransform)));
+            r.img = RollImages(r.silderimg, prefix);
+            r.GMobj = Announcement(r.canvas);
+            r.g1 = UI("Hud", r.canvas, typeof(RectTransform));
+            r.AllTimer = Label("AllTimer", Off(UI("AllTimerPanel", r.g1.transform, typeof(RectTransform))).transform);
+            r.tt = Many(8, i => Label("Score" + Roles[i], r.g1.transform));
+            r.ranks = Off(UI("RankScreen", r.canvas, typeof(RectTransform)));
+            r.parentsd = RankRows(r.ranks.transform);
+            r.initinterface = Off(UI("EndScreen", r.canvas, typeof(RectTransform)));
+            r.order = Label("Order", r.initinterface.transform);
+            r.threeImage = Many(3, i => Picture("Top" + (i + 1), r.initinterface.transform));
+            r.Destination = Picture("GoldIcon", r.initinterface.transform).gameObject;
+            r.Destination.transform.localPosition = new Vector3(250, 550, 0);
+            r.DestinationTxt = Label("TotalGold", r.initinterface.transform);
+            r.coinnumber = Label("RoundScore", r.initinterface.transform);
+            r.coin = Picture("CoinIcon", r.canvas).gameObject;
+            r.go = UI("Decor", r.canvas, typeof(RectTransform));
+            r.coinImage = CoinPrefab("FlyCoin");
+            r.sprr = Many(8, i => Art("head" + Roles[i]));
+            r.music = r.canvas.gameObject.AddComponent<AudioSource>();
+            r.again = Btn("Again", r.initinterface.transform, null);
+            r.exit = Btn("Exit", r.initinterface.transform, null);
+
+            DealUIHat deal = UI("DealUIHat", r.canvas, typeof(RectTransform), typeof(DealUIHat)).GetComponent<DealUIHat>();
+            deal.Seconds = Label("Seconds", deal.transform).gameObject;
+            deal.roleName = Label("RoleName", deal.transform);
+            deal.coinTxt = Label("MyGold", deal.transform);
+            deal.barAll = Off(UI("BarAll", r.canvas, typeof(RectTransform)));
+            deal.bars = Bars(deal.barAll);
+            deal.mainCamera = r.cam;
+            return r;
+        }
+
+        static void Crown()
+        {
+            HatRound r = BuildHatRound(new Vector3(8.11f, 0.25f, 19.73f), "Crown");
+            HatFollowTarget follow = r.cam.gameObject.AddComponent<HatFollowTarget>();
+            follow.enabled = false;
+            follow.sound = Clips("crownMusic", 2);
+            RandomPlayer rp = Obj("Game", null, typeof(RandomPlayer)).GetComponent<RandomPlayer>();
+            rp.g1 = r.g1;
+            rp.parentsd = r.parentsd;
+            rp.ranks = r.ranks;
+            rp.tips = Tips(r.canvas, "你抢到了王冠，别被抢走！", "快去抢王冠！");
+            rp.GameDescribe = r.GameDescribe;
+            Label("Describe", r.GameDescribe.transform, "抢王冠，戴得越久分越高");
+            rp.silderimg = r.silderimg;
+            rp.GMobj = r.GMobj;
+            rp.img = r.img;
+            rp.initinterface = r.initinterface;
+            rp.order = r.order;
+            rp.sounds = Clips("crownSound", 3);
+            rp.music = r.music;
+            rp.title = r.title;
+            rp.DestinationTxt = r.DestinationTxt;
+            rp.Destination = r.Destination;
+            rp.coinImage = r.coinImage;
+            rp.coin = r.coin;
+            rp.coinnumber = r.coinnumber;
+            rp.main = r.main;
+            rp.HidePic = r.HidePic;
+            rp.tt = r.tt;
+            rp.threeImage = r.threeImage;
+            rp.camera = r.cam;
+            rp.etc = r.etc;
+            rp.timer = r.timer;
+            rp.AllTimer = r.AllTimer;
+            rp.sprr = r.sprr;
+            rp.playerlist.AddRange(Characters(false));
+            rp.go = r.go;
+            r.again.onClick.AddListener(rp.playAgain);
+            r.exit.onClick.AddListener(rp.EndGame);
+        }
+
+        static void Bomb()
+        {
+            HatRound r = BuildHatRound(new Vector3(8.11f, 0.25f, 19.73f), "Bomb");
+            BombFollowTarget follow = r.cam.gameObject.AddComponent<BombFollowTarget>();
+            follow.enabled = false;
+            follow.sound = Clips("bombMusic", 2);
+            BombRandomPlayer bp = Obj("Game", null, typeof(BombRandomPlayer)).GetComponent<BombRandomPlayer>();
+            bp.flycoin = UI("FlyCoinUI", r.canvas, typeof(RectTransform));
+            Picture("FlyCoinBg", bp.flycoin.transform);
+            Picture("FlyCoinTarget", bp.flycoin.transform).transform.localPosition = new Vector3(300, 600, 0);
+            Label("MyCoins", bp.flycoin.transform);
+            bp.flycoin.SetActive(false);
+            bp.coins = CoinGroups(new Vector3(8.11f, 0.25f, 19.73f));
+            bp.g1 = r.g1;
+            bp.parentsd = r.parentsd;
+            bp.ranks = r.ranks;
+            bp.tips = Tips(r.canvas, "炸弹在你手上，快传给别人！", "你被炸飞了！", "你掉进水里了！");
+            bp.silder = Off(UI("Progress", r.canvas, typeof(RectTransform), typeof(Slider)));
+            for (int i = 0; i < 11; i++)
+            {
+                Picture("ProgressPart" + i, bp.silder.transform);
+            }
+            GameObject explosion = Obj("Explosion", prefabs, typeof(BombDestory));
+            bp.exploreeffect = explosion;
+            bp.GameDescribe = r.GameDescribe;
+            Label("Describe", r.GameDescribe.transform, "碰到别人就能把炸弹传出去");
+            bp.initinterface = r.initinterface;
+            bp.silderimg = r.silderimg;
+            bp.GMobj = r.GMobj;
+            bp.img = r.img;
+            bp.order = r.order;
+            bp.sounds = Clips("bombSound", 3);
+            bp.music = r.music;
+            bp.title = r.title;
+            bp.DestinationTxt = r.DestinationTxt;
+            bp.Destination = r.Destination;
+            bp.coinImage = r.coinImage;
+            bp.coin = r.coin;
+            bp.coinnumber = r.coinnumber;
+            bp.main = r.main;
+            bp.HidePic = r.HidePic;
+            bp.tt = r.tt;
+            bp.threeImage = r.threeImage;
+            bp.camera = r.cam;
+            bp.etc = r.etc;
+            bp.timer = r.timer;
+            bp.AllTimer = r.AllTimer;
+            bp.sprr = r.sprr;
+            bp.playerlist.AddRange(Characters(false));
+            bp.go = r.go;
+            r.again.onClick.AddListener(bp.playAgain);
+            r.exit.onClick.AddListener(bp.EndGame);
+        }
+    }
+}
