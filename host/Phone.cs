@@ -114,7 +114,7 @@ namespace Host
             Wait(Step);
         }
 
-        public void Touch(Vector2 at)
+        void Press(Vector2 at)
         {
             Input.SetFinger(0, at, true);
             Wait(Step);
@@ -122,9 +122,16 @@ namespace Host
             Wait(Step);
         }
 
+        /// <summary>A short touch, then the time EasyTouch waits for a second tap.</summary>
+        public void Touch(Vector2 at)
+        {
+            Press(at);
+            Wait(0.4f);
+        }
+
         public void DoubleTap(Vector2 at)
         {
-            Touch(at);
+            Press(at);
             Touch(at);
         }
 

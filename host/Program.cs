@@ -93,7 +93,7 @@ namespace Host
                         break;
                     case "scene":
                         UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]);
-                        phone.Wait(Phone.Step);
+                        phone.Wait(2 * Phone.Step);
                         break;
                     case "menu":
                         Console.WriteLine(phone.Menu(words[1], words[2]) ? "ran " + words[2] : "no menu item " + words[2]);

@@ -214,6 +214,31 @@ public class EvriroSdkManager : BaseSinglton<EvriroSdkManager>
         }
     }
 
+    /// <summary>
+    /// 获取云控制信息
+    /// </summary>
+    public string GetCloudMessageInfomation()
+    {
+        TryCallInUnity("GetCloudMessageInfomation");
+        if (null != AndroidSdkInstance)
+        {
+            return AndroidSdkInstance.CallReturn<string>("getCloudMessageInfomation");
+        }
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// 设置用户属性
+    /// </summary>
+    public void SetUserProperty(string key, string value)
+    {
+        TryCallInUnity($"SetUserProperty   {key}    {value}");
+        if (null != AndroidSdkInstance)
+        {
+            AndroidSdkInstance.Call("setUserProperty", key, value);
+        }
+    }
+
     public void DotEventJustOnce_StartApp(int day, string eventKey)
     {
         bool isEnableSdk = AndroidSdkInstance != null || IosSdkInstance != null;

@@ -117,6 +117,7 @@ public partial class Mainscene : MonoBehaviour
             GameObject t = Instantiate(rankitem, parents);
             RankItems.Add(t.GetComponent<RankItem>());
         }
+        MatchUi();
     }
 
 

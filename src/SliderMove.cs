@@ -10,6 +10,7 @@ public class SliderMove : MonoBehaviour
 
     void Start()
     {
+        movingPlayer = transform;
     }
 
     void HandleInput()
@@ -32,5 +33,6 @@ public class SliderMove : MonoBehaviour
 
     void Update()
     {
+        HandleInput();
     }
 }

@@ -89,15 +89,17 @@ public class TestSdkPanel : MonoBehaviour
     }
     void CleckOpenFromCloudMsg()
     {
-      
+        TxtDebug.text = "云控制信息：" + EvriroSdkManager.Instance.GetCloudMessageInfomation();
     }
     void TestDotEvent()
     {
-       
+        EvriroSdkManager.Instance.DotEvent(ActionTypeNames.PAGE_VIEW);
+        TxtDebug.text = "统计事件：" + ActionTypeNames.PAGE_VIEW;
     }
 
     void TestSetUserProperty()
     {
-       
+        EvriroSdkManager.Instance.SetUserProperty("name", PlayerPrefs.GetString("name"));
+        TxtDebug.text = "设置用户属性：name=" + PlayerPrefs.GetString("name");
     }
 }

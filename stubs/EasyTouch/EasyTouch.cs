@@ -40,8 +40,8 @@ namespace HedgehogTeam.EasyTouch
 
         readonly Dictionary<int, Gesture> fingers = new Dictionary<int, Gesture>();
         readonly Dictionary<int, Vector2> startPositions = new Dictionary<int, Vector2>();
-        float lastTapTime = -1f;
-        Vector2 lastTapPosition;
+        Gesture pendingTap;
+        float pendingTapTime;
 
         void Awake()
         {
@@ -110,8 +110,15 @@ namespace HedgehogTeam.EasyTouch
             return best;
         }
 
+        /// <summary>A tap is simple once the double-tap time has passed with no second tap.</summary>
         void Update()
         {
+            if (pendingTap != null && Time.time - pendingTapTime > TapTime)
+            {
+                Gesture tap = pendingTap;
+                pendingTap = null;
+                On_SimpleTap?.Invoke(tap);
+            }
             for (int i = 0; i < Input.touchCount; i++)
             {
                 Touch touch = Input.GetTouch(i);
@@ -141,11 +148,16 @@ namespace HedgehogTeam.EasyTouch
                 On_TouchUp?.Invoke(g);
                 if (g.actionTime <= TapTime && (touch.position - startPositions[touch.fingerId]).magnitude <= TapMove)
                 {
-                    bool isDouble = lastTapTime >= 0 && Time.time - lastTapTime <= TapTime * 2
-                        && (touch.position - lastTapPosition).magnitude <= TapMove;
-                    lastTapTime = isDouble ? -1f : Time.time;
-                    lastTapPosition = touch.position;
-                    (isDouble ? On_DoubleTap : On_SimpleTap)?.Invoke(g);
+                    if (pendingTap != null && (touch.position - pendingTap.position).magnitude <= TapMove)
+                    {
+                        pendingTap = null;
+                        On_DoubleTap?.Invoke(g);
+                    }
+                    else
+                    {
+                        pendingTap = g;
+                        pendingTapTime = Time.time;
+                    }
                 }
             }
         }
