@@ -78,7 +78,14 @@ namespace Host
             {
                 return false;
             }
-            b.onClick.Invoke();
+            try
+            {
+                b.onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             PlayerLoop.EndOfFrame();
             Wait(Step);
             return true;
