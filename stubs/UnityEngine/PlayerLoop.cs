@@ -49,13 +49,12 @@ namespace UnityEngine
         public static Action<int> BuildScene;
         public static bool QuitRequested;
 
-        /// <summary>Forgets every object and all engine state (a fresh start of the player).</summary>
+        /// <summary>Destroys every object, as quitting does, and starts the engine afresh.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects)
+            foreach (GameObject root in objects.Where(o => o.transform.parent == null).ToArray())
             {
-                go.destroyed = true;
-                go.components.ForEach(c => c.destroyed = true);
+                DestroyNow(root);
             }
             objects.Clear();
             live.Clear();
