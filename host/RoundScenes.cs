@@ -217,7 +217,7 @@ namespace Host
         /// <summary>What the crown and bomb rounds share: their camera, canvas, screens and DealUIHat.</summary>
         class HatRound
         {
-            public Camera cam;
+            public Camera camera;
             public Transform canvas;
             public ETCJoystick etc;
             public GameObject g1, ranks, initinterface, main, HidePic, GameDescribe, title, silderimg, GMobj, Destination, coin, go, coinImage;
@@ -230,10 +230,23 @@ namespace Host
             public Button again, exit;
         }
 
+        /// <summary>Sets the script's public fields that share a name with the round's parts.</summary>
+        static void Wire(HatRound r, object script)
+        {
+            foreach (System.Reflection.FieldInfo part in typeof(HatRound).GetFields())
+            {
+                System.Reflection.FieldInfo field = script.GetType().GetField(part.Name);
+                if (field != null && field.FieldType == part.FieldType)
+                {
+                    field.SetValue(script, part.GetValue(r));
+                }
+            }
+        }
+
         static HatRound BuildHatRound(Vector3 spawn, string prefix)
         {
             var r = new HatRound();
-            r.cam = MainCamera(spawn + new Vector3(0, 10, -8), new Vector3(50, 0, 0));
+            r.camera = MainCamera(spawn + new Vector3(0, 10, -8), new Vector3(50, 0, 0));
             r.canvas = Canvas().transform;
             r.etc = Joystick(r.canvas);
             Pots(spawn, 9f);
@@ -272,47 +285,22 @@ namespace Host
             deal.coinTxt = Label("MyGold", deal.transform);
             deal.barAll = Off(UI("BarAll", r.canvas, typeof(RectTransform)));
             deal.bars = Bars(deal.barAll);
-            deal.mainCamera = r.cam;
+            deal.mainCamera = r.camera;
             return r;
         }
 
         static void Crown()
         {
             HatRound r = BuildHatRound(new Vector3(8.11f, 0.25f, 19.73f), "Crown");
-            HatFollowTarget follow = r.cam.gameObject.AddComponent<HatFollowTarget>();
+            HatFollowTarget follow = r.camera.gameObject.AddComponent<HatFollowTarget>();
             follow.enabled = false;
             follow.sound = Clips("crownMusic", 2);
             RandomPlayer rp = Obj("Game", null, typeof(RandomPlayer)).GetComponent<RandomPlayer>();
-            rp.g1 = r.g1;
-            rp.parentsd = r.parentsd;
-            rp.ranks = r.ranks;
+            Wire(r, rp);
             rp.tips = Tips(r.canvas, "你抢到了王冠，别被抢走！", "快去抢王冠！");
-            rp.GameDescribe = r.GameDescribe;
             Label("Describe", r.GameDescribe.transform, "抢王冠，戴得越久分越高");
-            rp.silderimg = r.silderimg;
-            rp.GMobj = r.GMobj;
-            rp.img = r.img;
-            rp.initinterface = r.initinterface;
-            rp.order = r.order;
             rp.sounds = Clips("crownSound", 3);
-            rp.music = r.music;
-            rp.title = r.title;
-            rp.DestinationTxt = r.DestinationTxt;
-            rp.Destination = r.Destination;
-            rp.coinImage = r.coinImage;
-            rp.coin = r.coin;
-            rp.coinnumber = r.coinnumber;
-            rp.main = r.main;
-            rp.HidePic = r.HidePic;
-            rp.tt = r.tt;
-            rp.threeImage = r.threeImage;
-            rp.camera = r.cam;
-            rp.etc = r.etc;
-            rp.timer = r.timer;
-            rp.AllTimer = r.AllTimer;
-            rp.sprr = r.sprr;
             rp.playerlist.AddRange(Characters(false));
-            rp.go = r.go;
             r.again.onClick.AddListener(rp.playAgain);
             r.exit.onClick.AddListener(rp.EndGame);
         }
@@ -320,19 +308,17 @@ namespace Host
         static void Bomb()
         {
             HatRound r = BuildHatRound(new Vector3(8.11f, 0.25f, 19.73f), "Bomb");
-            BombFollowTarget follow = r.cam.gameObject.AddComponent<BombFollowTarget>();
+            BombFollowTarget follow = r.camera.gameObject.AddComponent<BombFollowTarget>();
             follow.enabled = false;
             follow.sound = Clips("bombMusic", 2);
             BombRandomPlayer bp = Obj("Game", null, typeof(BombRandomPlayer)).GetComponent<BombRandomPlayer>();
+            Wire(r, bp);
             bp.flycoin = UI("FlyCoinUI", r.canvas, typeof(RectTransform));
             Picture("FlyCoinBg", bp.flycoin.transform);
             Picture("FlyCoinTarget", bp.flycoin.transform).transform.localPosition = new Vector3(300, 600, 0);
             Label("MyCoins", bp.flycoin.transform);
             bp.flycoin.SetActive(false);
             bp.coins = CoinGroups(new Vector3(8.11f, 0.25f, 19.73f));
-            bp.g1 = r.g1;
-            bp.parentsd = r.parentsd;
-            bp.ranks = r.ranks;
             bp.tips = Tips(r.canvas, "炸弹在你手上，快传给别人！", "你被炸飞了！", "你掉进水里了！");
             bp.silder = Off(UI("Progress", r.canvas, typeof(RectTransform), typeof(Slider)));
             for (int i = 0; i < 11; i++)
@@ -341,32 +327,9 @@ namespace Host
             }
             GameObject explosion = Obj("Explosion", prefabs, typeof(BombDestory));
             bp.exploreeffect = explosion;
-            bp.GameDescribe = r.GameDescribe;
             Label("Describe", r.GameDescribe.transform, "碰到别人就能把炸弹传出去");
-            bp.initinterface = r.initinterface;
-            bp.silderimg = r.silderimg;
-            bp.GMobj = r.GMobj;
-            bp.img = r.img;
-            bp.order = r.order;
             bp.sounds = Clips("bombSound", 3);
-            bp.music = r.music;
-            bp.title = r.title;
-            bp.DestinationTxt = r.DestinationTxt;
-            bp.Destination = r.Destination;
-            bp.coinImage = r.coinImage;
-            bp.coin = r.coin;
-            bp.coinnumber = r.coinnumber;
-            bp.main = r.main;
-            bp.HidePic = r.HidePic;
-            bp.tt = r.tt;
-            bp.threeImage = r.threeImage;
-            bp.camera = r.cam;
-            bp.etc = r.etc;
-            bp.timer = r.timer;
-            bp.AllTimer = r.AllTimer;
-            bp.sprr = r.sprr;
             bp.playerlist.AddRange(Characters(false));
-            bp.go = r.go;
             r.again.onClick.AddListener(bp.playAgain);
             r.exit.onClick.AddListener(bp.EndGame);
         }

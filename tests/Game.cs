@@ -69,6 +69,6 @@ public static class Game
 
     public static void NoErrors()
     {
-        Assert.Empty(Log.Where(l => l.StartsWith("Exception") || l.StartsWith("Error")));
+        Assert.DoesNotContain(Log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
     }
 }

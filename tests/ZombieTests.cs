@@ -38,7 +38,7 @@ public class ZombieTests
         Game.NoErrors();
 
         phone.Tap("Again");
-        Assert.Equal(0, Mainscene.Randoms.Count);
+        Assert.Empty(Mainscene.Randoms);
         phone.Tap("Exit");
         Assert.Equal(0, phone.Scene);
     }

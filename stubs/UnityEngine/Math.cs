@@ -374,7 +374,7 @@ namespace UnityEngine
 
         public static float Range(float min, float max)
         {
-            return min + (float)rng.NextDouble() * (max - min);
+            return min + (float)(rng.Next(0, int.MaxValue) / (double)(int.MaxValue - 1)) * (max - min);
         }
     }
 }

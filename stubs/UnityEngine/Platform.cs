@@ -359,14 +359,8 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.EventSystems
 {
-    internal class EventSystemsNamespace
-    {
-    }
 }
 
 namespace UnityEngine.Networking
 {
-    internal class NetworkingNamespace
-    {
-    }
 }
