@@ -84,7 +84,7 @@ public class DemoTests
     }
 
     [Fact]
-    public void RemovedLayerOrAutoSelectPicksNothing()
+    public void RemovedLayerOrAutoSelectPicksNothingAndAutoUpdateFollowsTheFinger()
     {
         Phone phone = Demo();
         phone.Tap("Layer2Off");
@@ -95,7 +95,13 @@ public class DemoTests
         phone.Touch(OnScreen(Cube(9)));
         Assert.Equal(Blue, ColorOf(Cube(9)));
         phone.Tap("AutoSelectOn");
-        phone.Touch(OnScreen(Cube(9)));
+        Vector2 edge = OnScreen(Cube(9)) + new Vector2(50, 0), outside = edge + new Vector2(15, 0);
+        phone.Drag(edge, outside, Phone.Step);
+        phone.Wait(0.5f);
+        Assert.Equal(Blue, ColorOf(Cube(9)));
+        phone.Tap("AutoUpdateOff");
+        phone.Drag(edge, outside, Phone.Step);
+        phone.Wait(0.5f);
         Assert.Equal(Color.red, ColorOf(Cube(9)));
     }
 
