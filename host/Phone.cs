@@ -65,11 +65,6 @@ namespace Host
             return PlayerLoop.live.OfType<T>().Where(c => !c.destroyed && c.gameObject.activeInHierarchy);
         }
 
-        public static GameObject Find(string name)
-        {
-            return GameObject.Find(name);
-        }
-
         /// <summary>Taps the active button of that name.</summary>
         public bool Tap(string button)
         {

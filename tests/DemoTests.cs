@@ -174,7 +174,7 @@ public class DemoTests
     public void RankItemShowsTopThreeOnTheirOwnBackgroundsAndOthersByNumber()
     {
         Game.Boot();
-        RankItem item = Phone.Find("Mainscene").GetComponent<Mainscene>().RankItems[0];
+        RankItem item = GameObject.Find("Mainscene").GetComponent<Mainscene>().RankItems[0];
         item.SetItem(2, 30, "Ann", true);
         Assert.Same(item.SpriteBg[1], item.ImgBg.sprite);
         Assert.False(item.TxtRank.gameObject.activeSelf);

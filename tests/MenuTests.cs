@@ -62,7 +62,7 @@ public class MenuTests
 
             phone.Tap("Rank");
             phone.Wait(2f);
-            Mainscene main = Phone.Find("Mainscene").GetComponent<Mainscene>();
+            Mainscene main = GameObject.Find("Mainscene").GetComponent<Mainscene>();
             Assert.Equal(2, main.RankItems.Count(r => r.gameObject.activeSelf));
             RankItem top = main.RankItems[0], own = main.RankItems[1];
             Assert.Equal(first, top.TxtName.text);
@@ -70,9 +70,9 @@ public class MenuTests
             Assert.Same(top.SpriteBg[0], top.ImgBg.sprite);
             Assert.Same(own.SpriteBg[1], own.ImgBg.sprite);
             Assert.Same(own.Heads[3], own.ImgHead.sprite);
-            Assert.Equal("2", Phone.Find("SelfRank").GetComponent<Text>().text);
-            Assert.Equal(second, Phone.Find("SelfName").GetComponent<Text>().text);
-            Assert.Equal("20", Phone.Find("SelfGold").GetComponent<Text>().text);
+            Assert.Equal("2", GameObject.Find("SelfRank").GetComponent<Text>().text);
+            Assert.Equal(second, GameObject.Find("SelfName").GetComponent<Text>().text);
+            Assert.Equal("20", GameObject.Find("SelfGold").GetComponent<Text>().text);
 
             phone.Tap("Close");
             Assert.False(main.ranks.activeSelf);
@@ -87,7 +87,7 @@ public class MenuTests
         Screen.height = 1624;
         Phone phone = Game.Boot();
         Screen.height = 1334;
-        Vector2 offset = Phone.Find("Mainscene").GetComponent<Mainscene>().self.GetComponent<RectTransform>().offsetMax;
+        Vector2 offset = GameObject.Find("Mainscene").GetComponent<Mainscene>().self.GetComponent<RectTransform>().offsetMax;
         Assert.Equal(-(140f - 140f * 1624f / 1334f) / 2, offset.y, 3);
         phone.Tap("Exit");
         Assert.True(phone.Quit);
@@ -108,7 +108,7 @@ public class MenuTests
         NetworkService.Getinstance().token = "forged";
         phone.Tap("Rank");
         phone.Wait(0.5f);
-        Assert.Equal("", Phone.Find("SelfGold").GetComponent<Text>().text);
-        Assert.True(Phone.Find("Mainscene").GetComponent<Mainscene>().RankItems[0].gameObject.activeSelf);
+        Assert.Equal("", GameObject.Find("SelfGold").GetComponent<Text>().text);
+        Assert.True(GameObject.Find("Mainscene").GetComponent<Mainscene>().RankItems[0].gameObject.activeSelf);
     }
 }

@@ -10,7 +10,7 @@ public class SdkTests
     {
         SceneManager.LoadScene("SdkPanel");
         phone.Wait(0.1f);
-        return Phone.Find("TxtDebug").GetComponent<Text>();
+        return GameObject.Find("TxtDebug").GetComponent<Text>();
     }
 
     [Fact]

@@ -31,7 +31,7 @@ public class ZombieTests
         phone.Wait(2.5f);
         RoleAttriBute self = Self();
         Assert.Equal(before + self.CoinNum, Game.Gold());
-        Assert.Equal((before + self.CoinNum).ToString(), Phone.Find("TotalGold").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal((before + self.CoinNum).ToString(), GameObject.Find("TotalGold").GetComponent<UnityEngine.UI.Text>().text);
         var winner = RandomMonster._instance.CurrentplayList.OrderByDescending(o => o.GetComponent<RoleAttriBute>().CoinNum).First();
         GameObject dancer = PlayerLoop.objects.Single(o => o.activeInHierarchy && o.GetComponent<Animator>() != null && o.GetComponent<Animator>().GetBool("isdance") && o.GetComponent<RoleAttriBute>() == null);
         Assert.Equal(RandomMonster._instance.playerlist[winner.GetComponent<RoleAttriBute>().index].name + "(Clone)", dancer.name);

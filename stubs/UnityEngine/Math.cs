@@ -116,12 +116,6 @@ namespace UnityEngine
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return a + (b - a) * t;
-        }
-
         public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
         {
             float sqr = Dot(planeNormal, planeNormal);
@@ -342,11 +336,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
     }
 
     public struct LayerMask

@@ -53,11 +53,6 @@ namespace UnityEngine
             return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static void Destroy(Object obj)
         {
             PlayerLoop.QueueDestroy(obj);
@@ -309,14 +304,9 @@ namespace UnityEngine
         {
             return PlayerLoop.StartCoroutine(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            PlayerLoop.coroutines.RemoveAll(c => c.owner == (object)this);
-        }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -377,12 +367,6 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -422,11 +406,6 @@ namespace UnityEngine
                 }
             }
             return t;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToList().GetEnumerator();
         }
     }
 
