@@ -68,7 +68,7 @@ namespace Host
 
         static void SdkPanel()
         {
-            Transform panel = UI("TestSdkPanel", Canvas().transform, typeof(RectTransform), typeof(TestSdkPanel)).transform;
+            Transform panel = Obj("TestSdkPanel", Canvas().transform, typeof(RectTransform), typeof(TestSdkPanel)).transform;
             string[] buttons =
             {
                 "BtnShowBannerTop", "BtnShowBannerBottom", "BtnHideBanner", "BtnHaveVideo", "BtnShowInterstitial",

@@ -72,7 +72,7 @@ namespace Host
         /// <summary>The announcement: child 2 the head picture, child 4 the text.</summary>
         static GameObject Announcement(Transform parent)
         {
-            GameObject gm = Off(UI("GMobj", parent, typeof(RectTransform)));
+            GameObject gm = Off(Obj("GMobj", parent, typeof(RectTransform)));
             Picture("GMBg", gm.transform);
             Label("GMTitle", gm.transform);
             Picture("GMHead", gm.transform);
@@ -83,7 +83,7 @@ namespace Host
 
         static GameObject Tips(Transform parent, params string[] texts)
         {
-            GameObject tips = Off(UI("Tips", parent, typeof(RectTransform)));
+            GameObject tips = Off(Obj("Tips", parent, typeof(RectTransform)));
             Picture("TipsBg", tips.transform);
             for (int i = 0; i < texts.Length; i++)
             {
@@ -95,10 +95,10 @@ namespace Host
         /// <summary>Eight rank rows: 0 head, 1 name, 2 score, 3 where the coin flies from.</summary>
         static Transform RankRows(Transform parent)
         {
-            Transform rows = UI("RankRows", parent, typeof(RectTransform)).transform;
+            Transform rows = Obj("RankRows", parent, typeof(RectTransform)).transform;
             for (int i = 0; i < 8; i++)
             {
-                Transform row = UI("Row" + (i + 1), rows, typeof(RectTransform)).transform;
+                Transform row = Obj("Row" + (i + 1), rows, typeof(RectTransform)).transform;
                 row.localPosition = new Vector3(0, 300 - i * 80, 0);
                 Picture("RowHead", row);
                 Label("RowName" + (i + 1), row);
@@ -112,20 +112,20 @@ namespace Host
         {
             return Many(8, i =>
             {
-                Slider bar = UI("Bar" + i, barAll.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
-                Label("BarName" + i, UI("BarTitle", bar.transform, typeof(RectTransform)).transform);
+                Slider bar = Obj("Bar" + i, barAll.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+                Label("BarName" + i, Obj("BarTitle", bar.transform, typeof(RectTransform)).transform);
                 return bar;
             });
         }
 
         static ETCJoystick Joystick(Transform canvas)
         {
-            return UI("myjoystick", canvas, typeof(RectTransform), typeof(ETCJoystick)).GetComponent<ETCJoystick>();
+            return Obj("myjoystick", canvas, typeof(RectTransform), typeof(ETCJoystick)).GetComponent<ETCJoystick>();
         }
 
         static GameObject CoinPrefab(string name)
         {
-            return UI(name, prefabs, typeof(RectTransform), typeof(Image));
+            return Obj(name, prefabs, typeof(RectTransform), typeof(Image));
         }
 
         static void Zombie()
@@ -153,10 +153,10 @@ namespace Host
 
             st.bg = Picture("Bg", canvas);
             st.caltime = Label("Countdown", canvas);
-            st.GameDescribe = UI("GameDescribe", canvas, typeof(RectTransform));
+            st.GameDescribe = Obj("GameDescribe", canvas, typeof(RectTransform));
             Label("Describe", st.GameDescribe.transform, "躲避僵尸，收集金币");
             st.MyselfPic = Picture("MyselfPic", canvas);
-            st.go = UI("Hud", canvas, typeof(RectTransform));
+            st.go = Obj("Hud", canvas, typeof(RectTransform));
             for (int i = 0; i < 8; i++)
             {
                 if (i == 6)
@@ -174,39 +174,39 @@ namespace Host
             }
             st.exit = Btn("Exit", canvas, st.EndGame);
             st.fog = Off(Obj("Fog"));
-            st.timer = Label("Timer", Off(UI("TimerPanel", canvas, typeof(RectTransform))).transform);
+            st.timer = Label("Timer", Off(Obj("TimerPanel", canvas, typeof(RectTransform))).transform);
             st.timer.gameObject.SetActive(false);
             st.title = Off(Picture("Title", canvas).gameObject).GetComponent<Image>();
-            st.silderimg = Off(UI("RollPanel", canvas, typeof(RectTransform)));
+            st.silderimg = Off(Obj("RollPanel", canvas, typeof(RectTransform)));
             st.img = RollImages(st.silderimg, "Roll");
             st.GMobj = Announcement(canvas);
             st.tips = Tips(canvas, "你变成了僵尸，去感染别人吧！", "躲开僵尸，别被感染！");
-            st.numberBar = Off(UI("NumberBar", canvas, typeof(RectTransform)));
-            st.slider = UI("InfectBar", st.numberBar.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+            st.numberBar = Off(Obj("NumberBar", canvas, typeof(RectTransform)));
+            st.slider = Obj("InfectBar", st.numberBar.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
             st.rolenum = Many(8, i => Picture("RoleNum" + i, st.numberBar.transform));
-            st.CoinUI = Off(UI("CoinUI", canvas, typeof(RectTransform)));
+            st.CoinUI = Off(Obj("CoinUI", canvas, typeof(RectTransform)));
             st.CoinUI.transform.localPosition = new Vector3(300, 600, 0);
             Picture("CoinBg", st.CoinUI.transform);
             Picture("CoinIcon", st.CoinUI.transform);
             Label("MyCoins", st.CoinUI.transform);
             st.coin = coins;
             st.colorwin = Picture("ColorWin", canvas);
-            st.endgame = Off(UI("EndGame", canvas, typeof(RectTransform)));
-            st.ranks = Off(UI("RankScreen", canvas, typeof(RectTransform)));
+            st.endgame = Off(Obj("EndGame", canvas, typeof(RectTransform)));
+            st.ranks = Off(Obj("RankScreen", canvas, typeof(RectTransform)));
             st.parents = RankRows(st.ranks.transform);
-            st.coinRank = UI("CoinRank", st.ranks.transform, typeof(RectTransform));
+            st.coinRank = Obj("CoinRank", st.ranks.transform, typeof(RectTransform));
             Picture("CoinRankBg", st.coinRank.transform);
             Picture("CoinRankIcon", st.coinRank.transform);
             Label("TotalGold", st.coinRank.transform);
             st.AgainBtn = Btn("Again", canvas, st.Again);
             st.AgainBtn.gameObject.SetActive(false);
             st.rendcamera = rend;
-            st.raw = Off(UI("WinnerView", canvas, typeof(RectTransform), typeof(RawImage))).GetComponent<RawImage>();
+            st.raw = Off(Obj("WinnerView", canvas, typeof(RectTransform), typeof(RawImage))).GetComponent<RawImage>();
 
-            DealUI deal = UI("DealUI", canvas, typeof(RectTransform), typeof(DealUI), typeof(AudioSource)).GetComponent<DealUI>();
+            DealUI deal = Obj("DealUI", canvas, typeof(RectTransform), typeof(DealUI), typeof(AudioSource)).GetComponent<DealUI>();
             deal.coinimage = st.CoinUI.transform.position;
             deal.RankCoinImage = Picture("RankCoinImage", st.coinRank.transform);
-            deal.barAll = Off(UI("BarAll", canvas, typeof(RectTransform)));
+            deal.barAll = Off(Obj("BarAll", canvas, typeof(RectTransform)));
             deal.bars = Bars(deal.barAll);
             deal.sprite = CoinPrefab("FlyCoin");
             deal.music = deal.GetComponent<AudioSource>();
@@ -250,21 +250,21 @@ namespace Host
             r.canvas = Canvas().transform;
             r.etc = Joystick(r.canvas);
             Pots(spawn, 9f);
-            r.main = UI("Main", r.canvas, typeof(RectTransform));
+            r.main = Obj("Main", r.canvas, typeof(RectTransform));
             Picture("MainBg", r.main.transform);
             r.HidePic = Off(Picture("HidePic", r.canvas).gameObject);
-            r.GameDescribe = UI("GameDescribe", r.canvas, typeof(RectTransform));
+            r.GameDescribe = Obj("GameDescribe", r.canvas, typeof(RectTransform));
             r.timer = Label("Countdown", r.canvas);
             r.title = Off(Picture("Title", r.canvas).gameObject);
-            r.silderimg = Off(UI("RollPanel", UI("RollHolder", r.canvas, typeof(RectTransform)).transform, typeof(RectTransform)));
+            r.silderimg = Off(Obj("RollPanel", Obj("RollHolder", r.canvas, typeof(RectTransform)).transform, typeof(RectTransform)));
             r.img = RollImages(r.silderimg, prefix);
             r.GMobj = Announcement(r.canvas);
-            r.g1 = UI("Hud", r.canvas, typeof(RectTransform));
-            r.AllTimer = Label("AllTimer", Off(UI("AllTimerPanel", r.g1.transform, typeof(RectTransform))).transform);
+            r.g1 = Obj("Hud", r.canvas, typeof(RectTransform));
+            r.AllTimer = Label("AllTimer", Off(Obj("AllTimerPanel", r.g1.transform, typeof(RectTransform))).transform);
             r.tt = Many(8, i => Label("Score" + Roles[i], r.g1.transform));
-            r.ranks = Off(UI("RankScreen", r.canvas, typeof(RectTransform)));
+            r.ranks = Off(Obj("RankScreen", r.canvas, typeof(RectTransform)));
             r.parentsd = RankRows(r.ranks.transform);
-            r.initinterface = Off(UI("EndScreen", r.canvas, typeof(RectTransform)));
+            r.initinterface = Off(Obj("EndScreen", r.canvas, typeof(RectTransform)));
             r.order = Label("Order", r.initinterface.transform);
             r.threeImage = Many(3, i => Picture("Top" + (i + 1), r.initinterface.transform));
             r.Destination = Picture("GoldIcon", r.initinterface.transform).gameObject;
@@ -272,18 +272,18 @@ namespace Host
             r.DestinationTxt = Label("TotalGold", r.initinterface.transform);
             r.coinnumber = Label("RoundScore", r.initinterface.transform);
             r.coin = Picture("CoinIcon", r.canvas).gameObject;
-            r.go = UI("Decor", r.canvas, typeof(RectTransform));
+            r.go = Obj("Decor", r.canvas, typeof(RectTransform));
             r.coinImage = CoinPrefab("FlyCoin");
             r.sprr = Many(8, i => Art("head" + Roles[i]));
             r.music = r.canvas.gameObject.AddComponent<AudioSource>();
             r.again = Btn("Again", r.initinterface.transform, null);
             r.exit = Btn("Exit", r.initinterface.transform, null);
 
-            DealUIHat deal = UI("DealUIHat", r.canvas, typeof(RectTransform), typeof(DealUIHat)).GetComponent<DealUIHat>();
+            DealUIHat deal = Obj("DealUIHat", r.canvas, typeof(RectTransform), typeof(DealUIHat)).GetComponent<DealUIHat>();
             deal.Seconds = Label("Seconds", deal.transform).gameObject;
             deal.roleName = Label("RoleName", deal.transform);
             deal.coinTxt = Label("MyGold", deal.transform);
-            deal.barAll = Off(UI("BarAll", r.canvas, typeof(RectTransform)));
+            deal.barAll = Off(Obj("BarAll", r.canvas, typeof(RectTransform)));
             deal.bars = Bars(deal.barAll);
             deal.mainCamera = r.camera;
             return r;
@@ -313,14 +313,14 @@ namespace Host
             follow.sound = Clips("bombMusic", 2);
             BombRandomPlayer bp = Obj("Game", null, typeof(BombRandomPlayer)).GetComponent<BombRandomPlayer>();
             Wire(r, bp);
-            bp.flycoin = UI("FlyCoinUI", r.canvas, typeof(RectTransform));
+            bp.flycoin = Obj("FlyCoinUI", r.canvas, typeof(RectTransform));
             Picture("FlyCoinBg", bp.flycoin.transform);
             Picture("FlyCoinTarget", bp.flycoin.transform).transform.localPosition = new Vector3(300, 600, 0);
             Label("MyCoins", bp.flycoin.transform);
             bp.flycoin.SetActive(false);
             bp.coins = CoinGroups(new Vector3(8.11f, 0.25f, 19.73f));
             bp.tips = Tips(r.canvas, "炸弹在你手上，快传给别人！", "你被炸飞了！", "你掉进水里了！");
-            bp.silder = Off(UI("Progress", r.canvas, typeof(RectTransform), typeof(Slider)));
+            bp.silder = Off(Obj("Progress", r.canvas, typeof(RectTransform), typeof(Slider)));
             for (int i = 0; i < 11; i++)
             {
                 Picture("ProgressPart" + i, bp.silder.transform);

@@ -48,13 +48,6 @@ namespace Host
             return go;
         }
 
-        static GameObject UI(string name, Transform parent, params Type[] components)
-        {
-            GameObject go = new GameObject(name, components);
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-
         static GameObject Off(GameObject go)
         {
             go.SetActive(false);
@@ -63,21 +56,21 @@ namespace Host
 
         static Text Label(string name, Transform parent, string text = "")
         {
-            Text t = UI(name, parent, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+            Text t = Obj(name, parent, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
             t.text = text;
             return t;
         }
 
         static Image Picture(string name, Transform parent)
         {
-            Image image = UI(name, parent, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            Image image = Obj(name, parent, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
             image.sprite = Art(name);
             return image;
         }
 
         static Button Btn(string name, Transform parent, Action onClick)
         {
-            Button b = UI(name, parent, typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>();
+            Button b = Obj(name, parent, typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>();
             if (onClick != null)
             {
                 b.onClick.AddListener(() => onClick());
@@ -107,7 +100,7 @@ namespace Host
 
         static GameObject Canvas()
         {
-            return UI("Canvas", null, typeof(RectTransform));
+            return Obj("Canvas", null, typeof(RectTransform));
         }
 
         static Camera MainCamera(Vector3 position, Vector3 euler)
@@ -124,7 +117,7 @@ namespace Host
             Obj("Login", null, typeof(Login));
             Transform canvas = Canvas().transform;
 
-            GameObject rankitem = UI("RankItem", prefabs, typeof(RectTransform), typeof(Image), typeof(RankItem));
+            GameObject rankitem = Obj("RankItem", prefabs, typeof(RectTransform), typeof(Image), typeof(RankItem));
             RankItem item = rankitem.GetComponent<RankItem>();
             item.ImgBg = rankitem.GetComponent<Image>();
             item.ImgHead = Picture("head", rankitem.transform);
@@ -135,16 +128,16 @@ namespace Host
             item.SpriteBg = Many(4, i => Art("rankBg" + (i + 1)));
             item.Heads = Many(4, i => Art("head" + i));
 
-            GameObject ranks = Off(UI("RankPanel", canvas, typeof(RectTransform)));
-            Transform rows = UI("Rows", ranks.transform, typeof(RectTransform)).transform;
-            GameObject self = UI("Self", ranks.transform, typeof(RectTransform));
+            GameObject ranks = Off(Obj("RankPanel", canvas, typeof(RectTransform)));
+            Transform rows = Obj("Rows", ranks.transform, typeof(RectTransform)).transform;
+            GameObject self = Obj("Self", ranks.transform, typeof(RectTransform));
             Picture("SelfHead", self.transform);
             Label("SelfName", self.transform);
             Label("SelfGold", self.transform);
             Picture("SelfBg", self.transform);
             Label("SelfRank", self.transform);
 
-            Mainscene main = UI("Mainscene", canvas, typeof(RectTransform), typeof(Mainscene)).GetComponent<Mainscene>();
+            Mainscene main = Obj("Mainscene", canvas, typeof(RectTransform), typeof(Mainscene)).GetComponent<Mainscene>();
             main.self = self;
             main.arr = Many(4, i => Art("arr" + i));
             main.parents = rows;
