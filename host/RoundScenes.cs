@@ -246,7 +246,7 @@ namespace Host
         static HatRound BuildHatRound(Vector3 spawn, string prefix)
         {
             var r = new HatRound();
-            r.camera = MainCamera(spawn + new Vector3(0, 10, -8), new Vector3(50, 0, 0));
+            r.camera = MainCamera(spawn + new Vector3(0, 10, 8), new Vector3(50, 180, 0));
             r.canvas = Canvas().transform;
             r.etc = Joystick(r.canvas);
             Pots(spawn, 9f);
@@ -280,10 +280,10 @@ namespace Host
             r.exit = Btn("Exit", r.initinterface.transform, null);
 
             DealUIHat deal = Obj("DealUIHat", r.canvas, typeof(RectTransform), typeof(DealUIHat)).GetComponent<DealUIHat>();
-            deal.Seconds = Label("Seconds", deal.transform).gameObject;
             deal.roleName = Label("RoleName", deal.transform);
             deal.coinTxt = Label("MyGold", deal.transform);
             deal.barAll = Off(Obj("BarAll", r.canvas, typeof(RectTransform)));
+            deal.Seconds = Label("Seconds", deal.barAll.transform).gameObject;
             deal.bars = Bars(deal.barAll);
             deal.mainCamera = r.camera;
             return r;

@@ -30,9 +30,8 @@ public class BombTests
         long before = Game.Gold();
         BombRandomPlayer round = BombRandomPlayer._instance;
         Transform self = round.currentList[BombRandomPlayer.Self].transform;
-        Vector3 start = self.position;
-        Assert.True(phone.Stick(new Vector2(-1, 0), 0.5f));
-        Assert.True(self.position.x > start.x + 1f);
+        Assert.True(Game.Pushed(phone, self, new Vector2(1, 0)).x > 20);
+        Assert.True(Game.Pushed(phone, self, new Vector2(0, 1)).y > 20);
 
         Game.WaitUntil(phone, () => round.isgameover && round.initinterface.activeSelf, 70);
         phone.Wait(3f);
@@ -41,6 +40,7 @@ public class BombTests
         Assert.Equal("第" + place + "名", round.order.text);
         Assert.Equal(before + (long)Mathf.Floor(20 / place), Game.Gold());
         Assert.True(round.ranks.activeSelf);
+        Assert.False(DealUIHat._instance.Seconds.activeInHierarchy);
         Game.NoErrors();
     }
 

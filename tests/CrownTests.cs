@@ -16,9 +16,8 @@ public class CrownTests
         Phone phone = Game.Round(2);
         long before = Game.Gold();
         Game.WaitUntil(phone, () => RandomPlayer._instance.Isenter, 20);
-        Vector3 start = Player(RandomPlayer.Self).transform.position;
-        Assert.True(phone.Stick(new Vector2(0, 1), 1f));
-        Assert.True(Player(RandomPlayer.Self).transform.position.z < start.z - 1.5f);
+        Assert.True(Game.Pushed(phone, Player(RandomPlayer.Self).transform, new Vector2(1, 0)).x > 20);
+        Assert.True(Game.Pushed(phone, Player(RandomPlayer.Self).transform, new Vector2(0, 1)).y > 20);
 
         Game.WaitUntil(phone, () => RandomPlayer._instance.isgameover, 60);
         phone.Wait(3f);

@@ -62,6 +62,14 @@ public static class Game
         }
     }
 
+    /// <summary>Holds the stick a little and returns how far the object moved on the screen.</summary>
+    public static Vector3 Pushed(Phone phone, Transform self, Vector2 stick)
+    {
+        Vector3 start = self.position;
+        Assert.True(phone.Stick(stick, 0.5f));
+        return Camera.main.WorldToScreenPoint(self.position) - Camera.main.WorldToScreenPoint(start);
+    }
+
     public static long Gold()
     {
         return Server.Find(Login.login.SelfName).Gold;

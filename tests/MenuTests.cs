@@ -110,5 +110,9 @@ public class MenuTests
         phone.Wait(0.5f);
         Assert.Equal("", GameObject.Find("SelfGold").GetComponent<Text>().text);
         Assert.True(GameObject.Find("Mainscene").GetComponent<Mainscene>().RankItems[0].gameObject.activeSelf);
+        Game.Log.Clear();
+        Assert.True(phone.Tap("Start"));
+        Assert.NotEqual(0, phone.Scene);
+        Assert.Contains(Game.Log, l => l.StartsWith("Exception"));
     }
 }

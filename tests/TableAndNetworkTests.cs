@@ -40,6 +40,7 @@ public class TableAndNetworkTests
             Thread.Sleep(20);
         }
         Assert.Equal(77, Game.Gold());
+        Assert.DoesNotContain(Game.Log, l => l.Contains("DISCONNECTED"));
 
         net.ReConnect(true);
         JsonObject reply = null;

@@ -23,9 +23,8 @@ public class ZombieTests
         Phone phone = Game.Round(1);
         long before = Game.Gold();
         Game.WaitUntil(phone, () => followTarget._instance.isfinshmove, 20);
-        Vector3 start = Self().transform.position;
-        Assert.True(phone.Stick(new Vector2(1, 0), 1f));
-        Assert.True(Self().transform.position.x > start.x + 1.5f);
+        Assert.True(Game.Pushed(phone, Self().transform, new Vector2(1, 0)).x > 20);
+        Assert.True(Game.Pushed(phone, Self().transform, new Vector2(0, 1)).y > 20);
 
         Game.WaitUntil(phone, () => StartTime.st.ranks.activeSelf, 100);
         phone.Wait(2.5f);

@@ -1,6 +1,7 @@
 // Stand-in for the Pomelo .NET client (Pomelo.DotNetClient): a TCP connection to host:port that
 // sends one JSON object a line ({"id","route","body"}) and hands each reply to the callback that
-// asked. Replies are read at once, so callbacks run on the caller's (the game's main) thread.
+// asked. Replies are read at once, so callbacks run on the caller's (the game's main) thread; an
+// exception in a callback is logged and stays out of the code that sent the request.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,7 +60,7 @@ namespace Pomelo.DotNetClient
             JsonObject reply = Send(0, "sys.handshake", user);
             if (reply != null)
             {
-                handshakeCallback?.Invoke(reply);
+                Handle(handshakeCallback, reply);
             }
         }
 
@@ -68,7 +69,7 @@ namespace Pomelo.DotNetClient
             JsonObject reply = Send(nextId++, route, msg);
             if (reply != null)
             {
-                action(reply);
+                Handle(action, reply);
             }
         }
 
@@ -92,7 +93,11 @@ namespace Pomelo.DotNetClient
             try
             {
                 writer.WriteLine(packet.ToString());
-                while (wait)
+                if (!wait)
+                {
+                    return null;
+                }
+                while (true)
                 {
                     string line = reader.ReadLine();
                     if (line == null)
@@ -103,7 +108,7 @@ namespace Pomelo.DotNetClient
                     {
                         if (reply.TryGetValue("route", out object push) && handlers.TryGetValue(push.ToString(), out var handler))
                         {
-                            handler(reply["body"] as JsonObject);
+                            Handle(handler, reply["body"] as JsonObject);
                             continue;
                         }
                         return reply["body"] as JsonObject;
@@ -115,6 +120,18 @@ namespace Pomelo.DotNetClient
             }
             SetState(NetWorkState.DISCONNECTED);
             return null;
+        }
+
+        static void Handle(Action<JsonObject> handler, JsonObject body)
+        {
+            try
+            {
+                handler?.Invoke(body);
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogException(e);
+            }
         }
 
         public void Dispose()
