@@ -19,9 +19,6 @@ public class AndroidTableDataLoader : Typhoon.MonoSingleton<AndroidTableDataLoad
             complete?.Invoke();
             return;
         }
-        // The flag is set before loading starts, so a repeat call made during loading invokes
-        // complete at once, before the tables are loaded.
-        isLoad = true;
         StartCoroutine(CopyTableDataToPersistentDataPath(complete));
     }
 
@@ -43,6 +40,7 @@ public class AndroidTableDataLoader : Typhoon.MonoSingleton<AndroidTableDataLoad
             }
             Debug.Log("SSSSSSS-----加载wwww完成！！！");
             TableHelper.LoadTableInAndroid(www.bytes);
+            isLoad = true;
             complete?.Invoke();
         }
     }

@@ -177,8 +177,7 @@ public class BombPlayerAttribute : MonoBehaviour
 
 
     /// <summary>
-    /// Picks a random point at least 7 units from monster; with no such point list is empty and
-    /// indexing it throws.
+    /// Picks a random point at least 7 units from monster; with no such point, the farthest one.
     /// </summary>
     GameObject FindMaxDisObj(GameObject monster, GameObject[] go)
     {
@@ -193,8 +192,15 @@ public class BombPlayerAttribute : MonoBehaviour
                 {
                     list.Add(i);
                 }
+                if (Vector3.Distance(monster.transform.position, go[i].transform.position) > Vector3.Distance(monster.transform.position, go[index].transform.position))
+                {
+                    index = i;
+                }
             }
-            index = list[UnityEngine.Random.Range(0, list.Count)];
+            if (list.Count != 0)
+            {
+                index = list[UnityEngine.Random.Range(0, list.Count)];
+            }
             return go[index];
         }
         return null;
@@ -267,12 +273,10 @@ public class BombPlayerAttribute : MonoBehaviour
 
     private void FindDestination(GameObject go)
     {
-        // tt grows by one frame's delta per call, but calls come every 0.1 s, so 2 s takes far
-        // more real time.
-        tt += Time.deltaTime;
-        if (tt > 2f)
+        // tt is the time of the last pick; this runs only about ten times a second.
+        if (Time.time - tt > 2f)
         {
-            tt = 0f;
+            tt = Time.time;
             var vec = FindMaxDisObj(go, BombRandomPlayer._instance.POTS).transform.position;
             agent.SetDestination(vec);
         }

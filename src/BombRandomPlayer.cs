@@ -183,7 +183,7 @@ public class BombRandomPlayer : MonoBehaviour
         POTS = GameObject.FindGameObjectsWithTag("pot");
         angle = 360f / PlayerNum;
         Self = UnityEngine.Random.Range(0, 1);
-        int num = UnityEngine.Random.Range(0, 7);
+        int num = UnityEngine.Random.Range(0, PlayerNum);
         Hatplayer = num;
         for (int i = 0; i < PlayerNum; i++)
         {
@@ -323,19 +323,14 @@ public class BombRandomPlayer : MonoBehaviour
         if (Mainscene.Randoms.Count == 3)
         {
             Mainscene.Randoms.Clear();
-            return;
         }
-        else
+        int selectnum;
+        do
         {
-            int selectnum;
-            do
-            {
-                selectnum = UnityEngine.Random.Range(1, 4);
-            } while (Mainscene.Randoms.Contains(selectnum));
-            Mainscene.Randoms.Add(selectnum);
-            SceneManager.LoadScene(selectnum);
-
-        }
+            selectnum = UnityEngine.Random.Range(1, 4);
+        } while (Mainscene.Randoms.Contains(selectnum));
+        Mainscene.Randoms.Add(selectnum);
+        SceneManager.LoadScene(selectnum);
 
 
     }

@@ -15,6 +15,10 @@ public class CubeSelect : MonoBehaviour {
 	}
 
 	// Unsubscribe
+	void OnDisable(){
+		EasyTouch.On_SimpleTap -= On_SimpleTap;
+	}
+
 	void OnDestroy(){
 		EasyTouch.On_SimpleTap -= On_SimpleTap;
 	}

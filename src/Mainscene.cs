@@ -52,8 +52,8 @@ public partial class Mainscene : MonoBehaviour
         // With rate 1.0, add is 0. With rate 1.2, add is -28, so both offsets become +14 and self
         // shifts up 14 units.
         float add= 140f - 140f * rate;
-        self.GetComponent<RectTransform>().offsetMax = new Vector2(GetComponent<RectTransform>().offsetMax.x, -add / 2);
-        self.GetComponent<RectTransform>().offsetMin = new Vector2(GetComponent<RectTransform>().offsetMin.x, -add / 2);
+        self.GetComponent<RectTransform>().offsetMax = new Vector2(self.GetComponent<RectTransform>().offsetMax.x, -add / 2);
+        self.GetComponent<RectTransform>().offsetMin = new Vector2(self.GetComponent<RectTransform>().offsetMin.x, -add / 2);
     }
 
     private bool isToday(long time)
@@ -87,12 +87,11 @@ public partial class Mainscene : MonoBehaviour
     {
         SetAdmit();
         ResetParm();
-        // Once levels 1 to 3 have all been started, this press only clears the list and loads
-        // nothing. The next press starts a new cycle.
+        // Once levels 1 to 3 have all been started, this press clears the list and starts a new
+        // cycle.
         if (Randoms.Count == 3)
         {
             Randoms.Clear();
-            return;
         }
 
 

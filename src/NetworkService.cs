@@ -135,6 +135,10 @@ public class NetworkService
     void OnNetWorkStateChangedEvent(NetWorkState state)
     {
         Debug.LogWarningFormat("网络状态{0}", state);
+        if (state == NetWorkState.DISCONNECTED)
+        {
+            isDisConnect = true;
+        }
     }
     public void Request(string route, JsonObject msg, System.Action<JsonObject> action, ServerType type = ServerType.Game)
     {

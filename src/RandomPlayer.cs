@@ -77,7 +77,7 @@ public class RandomPlayer: MonoBehaviour
         POTS = GameObject.FindGameObjectsWithTag("pot");
         angle = 360 / PlayerNum;
         Self = UnityEngine.Random.Range(0, 1);
-        int SelectPlayer = UnityEngine.Random.Range(0, 7);
+        int SelectPlayer = UnityEngine.Random.Range(0, PlayerNum);
         Hatplayer = SelectPlayer;
         for (int i = 0; i < PlayerNum; i++)
         {
@@ -169,17 +169,14 @@ public class RandomPlayer: MonoBehaviour
         {
             Mainscene.Randoms.Clear(); 
         }
-        else
+        int ra;
+        do
         {
-            int ra;
-            do
-            {
-                ra = UnityEngine.Random.Range(1, 4);
-            } while (Mainscene.Randoms.Contains(ra));
-            Mainscene.Randoms.Add(ra);
+            ra = UnityEngine.Random.Range(1, 4);
+        } while (Mainscene.Randoms.Contains(ra));
+        Mainscene.Randoms.Add(ra);
 
-            SceneManager.LoadScene(ra);
-        }
+        SceneManager.LoadScene(ra);
     }
     public void initRank()
     {
@@ -188,7 +185,7 @@ public class RandomPlayer: MonoBehaviour
         {
             parentsd.GetChild(i).GetChild(0).GetComponent<Image>().sprite = sprr[currentList2[i].GetComponent<PlayerAttriBute>().index];
             parentsd.GetChild(i).GetChild(1).GetComponent<Text>().text = DealUIHat._instance.bars[currentList2[i].GetComponent<PlayerAttriBute>().index].transform.GetChild(0).GetChild(0).GetComponent<Text>().text;
-            float score = (Mathf.Floor((currentList2[i].GetComponent<PlayerAttriBute>().ExitHatTime * 1 / 0.8f)));
+            float score = (Mathf.Floor((currentList2[i].GetComponent<PlayerAttriBute>().ExitHatTime * 1 / 0.4f)));
             parentsd.GetChild(i).GetChild(2).GetComponent<Text>().text = score.ToString();
         }
     }

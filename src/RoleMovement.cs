@@ -40,10 +40,9 @@ public class RoleMovement : MonoBehaviour
             }
             else
             {
-                // Fall speed grows by Gravity per second and resets on landing; SimpleMove adds
-                // its own gravity too.
+                // Fall speed grows by Gravity per second and resets on landing.
                 _downSpeed -= Time.deltaTime * Gravity;
-                Cc.SimpleMove(Vector3.up * _downSpeed);
+                Cc.Move(Vector3.up * _downSpeed * Time.deltaTime);
             }
         }
     }

@@ -41,7 +41,6 @@ public class StartTime : MonoBehaviour
         if (Mainscene.Randoms.Count == 3)
         {
             Mainscene.Randoms.Clear();
-            return;
         }
         int SceneIndex;
         do

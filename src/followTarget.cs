@@ -10,7 +10,7 @@ public class followTarget : MonoBehaviour
 {
     static public bool StartMove = false;
     private static int CorrectDis = 60;
-    private int allcoin = 0;
+    private int allcoin = -1;
     public AudioClip[] sound;
     public AudioSource music;
     public List<Collider> Colliders = new List<Collider>();
@@ -243,7 +243,11 @@ public class followTarget : MonoBehaviour
     IEnumerator DealtFlyvalue()
     {
         yield return new WaitForSeconds(0.6f);
-        
+        // The saved gold must have come back from loadPlayer, or the update would replace it.
+        while (allcoin < 0)
+        {
+            yield return null;
+        }
         int rankCount = RandomMonster._instance.CurrentplayList[GetRank()].GetComponent<RoleAttriBute>().CoinNum;
         StartTime.st.coinRank.transform.GetChild(2).GetComponent<Text>().text = (allcoin + rankCount).ToString();
 

@@ -87,6 +87,23 @@ public class BombTests
     }
 
     [Fact]
+    public void OnASmallMapTheFleeingRunToTheFarthestPoint()
+    {
+        Phone phone = Playing();
+        BombPlayerAttribute holder = Holder();
+        Vector3 spot = holder.transform.position;
+        GameObject[] pots = BombRandomPlayer._instance.POTS;
+        for (int i = 0; i < pots.Length; i++)
+        {
+            pots[i].transform.position = spot + new Vector3(0.3f * i, 0, 0);
+        }
+        Game.Hold(phone, 2.5f, () => holder.transform.position = spot);
+        Assert.Same(holder, Holder());
+        Assert.Contains(BombRandomPlayer._instance.currentList, o => o.GetComponent<UnityEngine.AI.NavMeshAgent>().destination == pots[pots.Length - 1].transform.position);
+        Game.NoErrors();
+    }
+
+    [Fact]
     public void RoundEndsWhenSevenAreOut()
     {
         Phone phone = Playing();

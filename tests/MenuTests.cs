@@ -38,8 +38,8 @@ public class MenuTests
         }
         Assert.Equal(new[] { 1, 2, 3 }, played.OrderBy(x => x));
         phone.Tap("Start");
-        Assert.Equal(0, phone.Scene);
-        Assert.Empty(Mainscene.Randoms);
+        Assert.InRange(phone.Scene, 1, 3);
+        Assert.Equal(new[] { phone.Scene }, Mainscene.Randoms);
         Assert.Equal(1, phone.Ads.Calls.Count(c => c == "dotEvent(REGISTER)"));
 
         phone = Game.Boot(folder);

@@ -47,4 +47,21 @@ public class TableAndNetworkTests
         net.Request("connector.entryHandler.loadPlayer", NetworkService.GetJson("uid", net.uid, "token", net.token), r => reply = r);
         Assert.Equal(77L, (reply["player"] as JsonObject)["gold"]);
     }
+
+    [Fact]
+    public void ADroppedConnectionIsBuiltAgainForALaterRequest()
+    {
+        var first = new GameServer.GameServer();
+        Game.Boot(null, 1, first);
+        first.Dispose();
+        using (var second = new GameServer.GameServer(first.Port))
+        {
+            JsonObject reply = null;
+            for (int i = 0; i < 3 && reply == null; i++)
+            {
+                NetworkService.Getinstance().Request("gate.gateHandler.login", NetworkService.GetJson("id", "again"), r => reply = r);
+            }
+            Assert.Equal(200L, reply["code"]);
+        }
+    }
 }

@@ -37,9 +37,20 @@ public class ZombieTests
         Game.NoErrors();
 
         phone.Tap("Again");
-        Assert.Empty(Mainscene.Randoms);
-        phone.Tap("Exit");
-        Assert.Equal(0, phone.Scene);
+        Assert.InRange(phone.Scene, 1, 3);
+        Assert.Equal(new[] { phone.Scene }, Mainscene.Randoms);
+    }
+
+    [Fact]
+    public void SavedGoldIsKeptWhenTheServerDoesNotSendIt()
+    {
+        Phone phone = Game.Round(1);
+        Game.Server.Find(Login.login.SelfName).Gold = 30;
+        // The same player signs in on another phone, so this one's loadPlayer is refused.
+        NetworkService.Getinstance().Request("gate.gateHandler.login", NetworkService.GetJson("id", Login.login.SelfName), null);
+        Game.WaitUntil(phone, () => StartTime.st.ranks.activeSelf, 100);
+        phone.Wait(2.5f);
+        Assert.Equal(30, Game.Gold());
     }
 
     [Fact]
@@ -73,6 +84,9 @@ public class ZombieTests
         phone.Wait(Phone.Step);
         Assert.True(RandomMonster.Gameover);
         Assert.Equal(2, RandomMonster.win);
+        phone.Wait(2.5f);
+        Assert.True(phone.Tap("Exit"));
+        Assert.Equal(0, phone.Scene);
 
         phone = Playing();
         foreach (GameObject person in GameObject.FindGameObjectsWithTag("people"))

@@ -26,6 +26,7 @@ namespace GameServer
     {
         readonly TcpListener listener;
         readonly List<StoredPlayer> players = new List<StoredPlayer>();
+        readonly List<TcpClient> clients = new List<TcpClient>();
         readonly object gate = new object();
 
         public int Port { get; private set; }
@@ -53,6 +54,10 @@ namespace GameServer
                 while (true)
                 {
                     TcpClient client = listener.AcceptTcpClient();
+                    lock (gate)
+                    {
+                        clients.Add(client);
+                    }
                     new Thread(() => Serve(client)) { IsBackground = true }.Start();
                 }
             }
@@ -60,6 +65,9 @@ namespace GameServer
             {
             }
             catch (ObjectDisposedException)
+            {
+            }
+            catch (InvalidOperationException)
             {
             }
         }
@@ -97,6 +105,9 @@ namespace GameServer
                 {
                 }
                 catch (FormatException)
+                {
+                }
+                catch (ObjectDisposedException)
                 {
                 }
             }
@@ -179,9 +190,14 @@ namespace GameServer
             };
         }
 
+        /// <summary>Stops listening and drops the open connections, as a server going down does.</summary>
         public void Dispose()
         {
             listener.Stop();
+            lock (gate)
+            {
+                clients.ForEach(c => c.Close());
+            }
         }
     }
 }
