@@ -24,12 +24,11 @@ public class DealUI : MonoBehaviour
 
     public void WorldToUgui(Vector3 position, int index, bool isSelf, roletype role, bool isresetName, float hp)
     {
-        Vector3 position2 = new Vector3(position.x, position.y + 1.6f, position.z);
-        Vector3 vector = mainCamera.WorldToScreenPoint(position2);
-        float num2 = 750f * (float)Screen.height / (float)Screen.width;
-        float num3 = vector.x / (float)Screen.width * 750f;
-        float num4 = vector.y / (float)Screen.height * num2;
-        bars[index].GetComponent<RectTransform>().anchoredPosition = new Vector2(num3, num4);
+        Vector3 screenPoint = mainCamera.WorldToScreenPoint(new Vector3(position.x, position.y + 1.6f, position.z));
+        float canvasHeight = 750f * Screen.height / Screen.width;
+        float x = screenPoint.x / Screen.width * 750f;
+        float y = screenPoint.y / Screen.height * canvasHeight;
+        bars[index].GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
         bars[index].value = hp / 100f;
         if (!isresetName)
         {

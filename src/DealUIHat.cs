@@ -58,31 +58,26 @@ public class DealUIHat : MonoBehaviour
     }
     public void WorldToUguiSecond(Vector3 position)
     {
-        float num = 3f;
-        Vector3 position2 = new Vector3(position.x, position.y + num, position.z);
-        Vector3 vector = mainCamera.WorldToScreenPoint(position2);
-        float num2 = 750f * (float)Screen.height / (float)Screen.width;
-        float num3 = vector.x / (float)Screen.width * 750f;
-        float num4 = vector.y / (float)Screen.height * num2;
-        Vector2 anchoredPosition = new Vector2(num3, num4);
-        Seconds.GetComponent<RectTransform>().anchoredPosition = anchoredPosition;
+        Vector3 screenPoint = mainCamera.WorldToScreenPoint(new Vector3(position.x, position.y + 3f, position.z));
+        float canvasHeight = 750f * Screen.height / Screen.width;
+        float x = screenPoint.x / Screen.width * 750f;
+        float y = screenPoint.y / Screen.height * canvasHeight;
+        Seconds.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
 
     }
     public void WorldToUgui(Vector3 position, int index, bool isSelf, bool ishave,bool isresetName)
     {
-        float num = 1.6f;
+        float height = 1.6f;
         if (ishave)
         {
-            num += 0.74f;
+            height += 0.74f;
         }
 
-        Vector3 position2 = new Vector3(position.x, position.y + num, position.z);
-        Vector3 vector = mainCamera.WorldToScreenPoint(position2);
-        float num2 = 750f * (float)Screen.height / (float)Screen.width;
-        float num3 = vector.x / (float)Screen.width * 750f;
-        float num4 = vector.y / (float)Screen.height * num2;
-        Vector2 anchoredPosition = new Vector2(num3, num4);
-        bars[index].GetComponent<RectTransform>().anchoredPosition = anchoredPosition;
+        Vector3 screenPoint = mainCamera.WorldToScreenPoint(new Vector3(position.x, position.y + height, position.z));
+        float canvasHeight = 750f * Screen.height / Screen.width;
+        float x = screenPoint.x / Screen.width * 750f;
+        float y = screenPoint.y / Screen.height * canvasHeight;
+        bars[index].GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
         if (!isresetName)
         {
             if (isSelf)
