@@ -109,9 +109,9 @@ public class Move : MonoBehaviour
 				CurSpeed = Speed;
 			}
 
-			Quaternion ry = Quaternion.LookRotation(Vector3.ProjectOnPlane(input, Vector3.up), Vector3.up);
+			Quaternion targetRotation = Quaternion.LookRotation(Vector3.ProjectOnPlane(input, Vector3.up), Vector3.up);
 			// Lerp clamps t to 1. At 60 fps, t is about 2, so the turn completes in one frame.
-			transform.rotation = Quaternion.Lerp(transform.rotation, ry, Time.deltaTime * RotaSpeed);
+			transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime * RotaSpeed);
 			AnimController.SetBool("isrun", true);
 			// Moves along the new facing after the turn, not along the raw input.
 			Cc.Move(transform.forward * CurSpeed * Time.deltaTime);

@@ -19,8 +19,8 @@ public class RandomMonster : MonoBehaviour
 
 
     private int PlayerNum;
-    private Vector3 BurnPoint;
-    private float Ridiu = 1;
+    private Vector3 SpawnPoint;
+    private float Radius = 1;
     private float angle;
     public int Monster = -1;
     public int Self = 0;
@@ -57,14 +57,14 @@ public class RandomMonster : MonoBehaviour
 
     void Start()
     {
-        // Cleared before spawning because SettingBurnPos appends, and list position must match
+        // Cleared before spawning because SettingSpawnPos appends, and list position must match
         // each role's index.
         CurrentplayList.Clear();
 
         //玩家数量为 8
         PlayerNum = 8;
         //转台生成点
-        BurnPoint = new Vector3(-1.23f, 0.25f, -3.85f);
+        SpawnPoint = new Vector3(-1.23f, 0.25f, -3.85f);
         // With 8 players each spawn is 45 degrees apart.
         angle = 360f / PlayerNum;
 
@@ -77,7 +77,7 @@ public class RandomMonster : MonoBehaviour
         for (int i = 0; i < PlayerNum; i++)
         {
             // Negative radians place players clockwise; i = 2 gives -90 degrees, that is -π/2.
-            SettingBurnPos(i, (-1) * (i * angle) / 180 * Mathf.PI);
+            SettingSpawnPos(i, (-1) * (i * angle) / 180 * Mathf.PI);
         }
 
     }
@@ -89,16 +89,15 @@ public class RandomMonster : MonoBehaviour
     /// <param name="index"></param>
     public void SettingMonister(int index)
     {
-        RoleAttriBute temp = CurrentplayList[index].GetComponent<RoleAttriBute>();
-        temp.Myrole = roletype.monster;
-        temp.Hp = 0;
+        RoleAttriBute role = CurrentplayList[index].GetComponent<RoleAttriBute>();
+        role.Myrole = roletype.monster;
+        role.Hp = 0;
         CurrentplayList[index].GetComponent<UnityEngine.AI.NavMeshAgent>().speed = 2f;
-        // temp is the same component, so this just adds one to cupNum.
-        temp.cupNum = CurrentplayList[index].GetComponent<RoleAttriBute>().cupNum + 1;
-        temp.effectforce = 3;
+        role.cupNum += 1;
+        role.effectforce = 3;
         CurrentplayList[index].tag = "monster";
 
-        temp.GetComponent<Animator>().SetBool("iszombie", true);
+        role.GetComponent<Animator>().SetBool("iszombie", true);
         StartTime.st.numberBar.gameObject.SetActive(true);
 
         InfectNumber();
@@ -109,18 +108,18 @@ public class RandomMonster : MonoBehaviour
     /// </summary>
     /// <param name="index"></param>
     /// <param name="angle"></param>
-    private void SettingBurnPos(int index, float angle)
+    private void SettingSpawnPos(int index, float angle)
     {
-        // Point on a circle of radius Ridiu around BurnPoint; x is subtracted, so at angle -π/2
+        // Point on a circle of Radius around SpawnPoint; x is subtracted, so at angle -π/2
         // the spawn is one unit toward +x.
-        float z = Ridiu * Mathf.Cos(angle);
-        float x = Ridiu * Mathf.Sin(angle);
-        Vector3 temp = new Vector3(BurnPoint.x - x, BurnPoint.y, BurnPoint.z + z);
+        float z = Radius * Mathf.Cos(angle);
+        float x = Radius * Mathf.Sin(angle);
+        Vector3 spawnPos = new Vector3(SpawnPoint.x - x, SpawnPoint.y, SpawnPoint.z + z);
 
         // Faces each player outward from the center, flattened to the ground plane.
-        Quaternion q2 = Quaternion.LookRotation(Vector3.ProjectOnPlane(temp - BurnPoint, Vector3.up).normalized, Vector3.up);
+        Quaternion facing = Quaternion.LookRotation(Vector3.ProjectOnPlane(spawnPos - SpawnPoint, Vector3.up).normalized, Vector3.up);
         // playerlist needs at least PlayerNum entries, one prefab per slot.
-        GameObject newobj = (GameObject)Instantiate(playerlist[index], temp, q2);
+        GameObject newobj = Instantiate(playerlist[index], spawnPos, facing);
         newobj.AddComponent<RoleAttriBute>();
         CurrentplayList.Add(newobj);
         RoleAttriBute role = newobj.GetComponent<RoleAttriBute>();
@@ -140,7 +139,7 @@ public class RandomMonster : MonoBehaviour
         }
         else
         {
-            newobj.GetComponent<RoleAttriBute>().Myrole = roletype.normal;
+            role.Myrole = roletype.normal;
             newobj.tag = "people";
             role.Hp = 100;
             role.effectforce = 0;
@@ -179,9 +178,9 @@ public class RandomMonster : MonoBehaviour
     /// </summary>
     public void InfectNumber()
     {
-        GameObject[] p = GameObject.FindGameObjectsWithTag("people");
-        GameObject[] m = GameObject.FindGameObjectsWithTag("monster");
-        StartTime.st.SetRoleNum(p, m);
+        GameObject[] people = GameObject.FindGameObjectsWithTag("people");
+        GameObject[] monsters = GameObject.FindGameObjectsWithTag("monster");
+        StartTime.st.SetRoleNum(people, monsters);
 
     }
 

@@ -10,8 +10,8 @@ public enum roletype
 }
 public class RoleAttriBute : MonoBehaviour
 {
-    private float ReturnFloodNum = 20;
-    private float ReturnFloodTime = 1;
+    private float ReturnBloodNum = 20;
+    private float ReturnBloodTime = 1;
     private float AppearCoinTxt = 4;
     private float coinflyTime = 1;
 
@@ -24,7 +24,7 @@ public class RoleAttriBute : MonoBehaviour
     public float RotaSpeed = 120f;
     bool isResetName = false;
     private GameObject[] PotArr = new GameObject[13];
-    private float InitReturnFlood;
+    private float InitReturnBlood;
 
     public float Hp = 0;
 
@@ -208,15 +208,15 @@ public class RoleAttriBute : MonoBehaviour
         // away (squared distance > 1.2); with no monsters it never heals.
         if (myrole != roletype.monster)
         {
-            InitReturnFlood += Time.deltaTime;
+            InitReturnBlood += Time.deltaTime;
             GameObject[] monster = GameObject.FindGameObjectsWithTag("monster");
             if (monster.Length == 0) return;
-            float num = CheckMoster(monster);
+            float sqrDistance = CheckMonster(monster);
 
             //每秒恢复20点
-            if (InitReturnFlood >= 1 && num > 1.2f)
+            if (InitReturnBlood >= 1 && sqrDistance > 1.2f)
             {
-                InitReturnFlood = 0;
+                InitReturnBlood = 0;
                 Hp += 20;
                 if (Hp >= 100)
                 {
@@ -229,11 +229,10 @@ public class RoleAttriBute : MonoBehaviour
     /// <summary>
     /// Returns squared distance, so thresholds compare against squared units.
     /// </summary>
-    float CheckMoster(GameObject[] go)
+    float CheckMonster(GameObject[] go)
     {
-        GameObject l_minObj = FindMinDisObj(go, this.gameObject.transform.position);
-        float num = (transform.position - l_minObj.transform.position).sqrMagnitude;
-        return num;
+        GameObject nearest = FindMinDisObj(go, this.gameObject.transform.position);
+        return (transform.position - nearest.transform.position).sqrMagnitude;
     }
 
     /// <summary>
@@ -243,10 +242,10 @@ public class RoleAttriBute : MonoBehaviour
     {
         GameObject[] go = GameObject.FindGameObjectsWithTag("monster");
         if (go.Length == 0) return;
-        GameObject l_minObj = FindMinDisObj(go, this.gameObject.transform.position);
+        GameObject nearest = FindMinDisObj(go, this.gameObject.transform.position);
 
         //如果玩家离怪物太近  生命值就开始减少
-        float num = (transform.position - l_minObj.transform.position).sqrMagnitude;
+        float sqrDistance = (transform.position - nearest.transform.position).sqrMagnitude;
 
 
 
@@ -255,7 +254,7 @@ public class RoleAttriBute : MonoBehaviour
 
 
         //瞬间掉血
-        if (num < 1.1f)
+        if (sqrDistance < 1.1f)
         {
             Hp -= 20;
 
@@ -268,7 +267,7 @@ public class RoleAttriBute : MonoBehaviour
 
         // Runs on every check, not just a hit, so a player already at 0 Hp turns on the next
         // check.
-        IsInfect(l_minObj);
+        IsInfect(nearest);
 
 
     }
@@ -288,11 +287,11 @@ public class RoleAttriBute : MonoBehaviour
         if (go.Length == 0)
         {
             animator.SetBool("isrun", true);
-            int num = Random.Range(0, 13);
+            int potIndex = Random.Range(0, 13);
             if (!issDes && !agent.isStopped)
             {
                 issDes = true;
-                agent.SetDestination(PotArr[num].transform.position);
+                agent.SetDestination(PotArr[potIndex].transform.position);
                 agent.speed = 2.4f;
                 agent.angularSpeed = 3600;
 
@@ -305,11 +304,11 @@ public class RoleAttriBute : MonoBehaviour
             }
             return;
         }
-        GameObject l_minObj = FindMinDisObj(go, this.gameObject.transform.position);
+        GameObject nearest = FindMinDisObj(go, this.gameObject.transform.position);
 
         // Returns the nearer of the nearest monster and nearest coin; if they are equal the
         // monster is returned, which makes the player flee.
-        GameObject temp = JugeGetCoin(l_minObj);
+        GameObject goal = JudgeGetCoin(nearest);
 
         animator.SetBool("isrun", true);
 
@@ -321,15 +320,15 @@ public class RoleAttriBute : MonoBehaviour
 
             // Null when no pot is at least 7 units from the monster; the destination then stays
             // unchanged.
-            if (FindMaxDisObj(l_minObj, PotArr) != null)
+            if (FindMaxDisObj(nearest, PotArr) != null)
             {
-                if (temp == l_minObj)
+                if (goal == nearest)
                 {
-                    agent.SetDestination(FindMaxDisObj(l_minObj, PotArr).transform.position);
+                    agent.SetDestination(FindMaxDisObj(nearest, PotArr).transform.position);
                 }
                 else
                 {
-                    agent.SetDestination(temp.transform.position);
+                    agent.SetDestination(goal.transform.position);
                 }
             }
 
@@ -358,7 +357,7 @@ public class RoleAttriBute : MonoBehaviour
             #region
 
             // Prefabs 0, 5 and 6 use a different infection sound.
-            if (((Object)transform.gameObject).name.Contains(((Object)RandomMonster._instance.playerlist[0]).name) || ((Object)transform.gameObject).name.Contains(((Object)RandomMonster._instance.playerlist[5]).name) || ((Object)transform.gameObject).name.Contains(((Object)RandomMonster._instance.playerlist[6]).name))
+            if (transform.gameObject.name.Contains(RandomMonster._instance.playerlist[0].name) || transform.gameObject.name.Contains(RandomMonster._instance.playerlist[5].name) || transform.gameObject.name.Contains(RandomMonster._instance.playerlist[6].name))
             {
                 DealUI._instance.music.clip = DealUI._instance.audioclip[2];
                 DealUI._instance.music.Play();
@@ -389,7 +388,7 @@ public class RoleAttriBute : MonoBehaviour
                 WorldToUgui(this.transform.position, false);
                 StartTime.st.CoinUI.SetActive(true);
                 StartTime.st.CoinUI.transform.GetChild(2).GetComponent<Text>().text = role.CoinNum.ToString();
-                StartCoroutine(DealyHide());
+                StartCoroutine(DelayHide());
             }
             if (isself)
             {
@@ -418,11 +417,11 @@ public class RoleAttriBute : MonoBehaviour
     void Move()
     {
         GameObject[] go = GameObject.FindGameObjectsWithTag("monster");
-        GameObject l_minObj = FindMinDisObj(go, this.gameObject.transform.position);
+        GameObject nearest = FindMinDisObj(go, this.gameObject.transform.position);
 
-        if (FindMaxDisObj(l_minObj, PotArr) != null)
+        if (FindMaxDisObj(nearest, PotArr) != null)
         {
-            Vector3 pot = FindMaxDisObj(l_minObj, PotArr).transform.position;
+            Vector3 pot = FindMaxDisObj(nearest, PotArr).transform.position;
             NavMeshPath path = new NavMeshPath();
             Debug.Log(pot);
             agent.CalculatePath(pot, path);
@@ -446,18 +445,18 @@ public class RoleAttriBute : MonoBehaviour
     private void MonsterAi()
     {
         GameObject[] go = GameObject.FindGameObjectsWithTag("people");
-        GameObject l_minObj = FindMinDisObj(go, this.gameObject.transform.position);
+        GameObject nearest = FindMinDisObj(go, this.gameObject.transform.position);
 
         // With no normal players left, the infected win; the guard keeps the end sequence to one
         // run even with many monsters.
-        if (l_minObj != null)
+        if (nearest != null)
         {
             navtest.enabled = true;
 
             animator.SetBool("iszombie", true);
             animator.SetBool("isrun", true);
 
-            navtest.targetpos = l_minObj.transform;
+            navtest.targetpos = nearest.transform;
             agent.isStopped = false;
             agent.speed = 2;
             agent.angularSpeed = 3600;
@@ -499,18 +498,18 @@ public class RoleAttriBute : MonoBehaviour
     {
         if (go.Length != 0)
         {
-            int num = 0;
-            float dis = Vector3.Distance(mine, go[0].transform.position);
+            int index = 0;
+            float min = Vector3.Distance(mine, go[0].transform.position);
             for (int i = 1; i < go.Length; i++)
             {
-                float dis1 = Vector3.Distance(mine, go[i].transform.position);
-                if (dis1 < dis)
+                float dis = Vector3.Distance(mine, go[i].transform.position);
+                if (dis < min)
                 {
-                    num = i;
-                    dis = dis1;
+                    index = i;
+                    min = dis;
                 }
             }
-            return go[num];
+            return go[index];
         }
         return null;
     }
@@ -523,7 +522,7 @@ public class RoleAttriBute : MonoBehaviour
     /// <returns></returns>
     private GameObject FindMaxDisObj(GameObject monster, GameObject[] go)
     {
-        List<int> LList = new List<int>();
+        List<int> farIndices = new List<int>();
 
         if (go.Length != 0)
         {
@@ -537,13 +536,12 @@ public class RoleAttriBute : MonoBehaviour
                 //由于计算距离时采用的是直线 不是路径 所以需要添加一些冗余
                 if (Vector3.Distance(monster.transform.position, go[i].transform.position) >= maxdis)
                 {
-                    LList.Add(i);
+                    farIndices.Add(i);
                 }
             }
 
-            if (LList.Count == 0) return null;
-            int num = LList[Random.Range(0, LList.Count)];
-            return go[num];
+            if (farIndices.Count == 0) return null;
+            return go[farIndices[Random.Range(0, farIndices.Count)]];
         }
         return null;
     }
@@ -553,19 +551,19 @@ public class RoleAttriBute : MonoBehaviour
     /// <summary>
     /// 计算是否需要去拿金币
     /// </summary>
-    /// <param name="monister"></param>
+    /// <param name="monster"></param>
     /// <returns></returns>
-    private GameObject JugeGetCoin(GameObject monister)
+    private GameObject JudgeGetCoin(GameObject monster)
     {
-        GameObject[] gob = GameObject.FindGameObjectsWithTag("Coin");
+        GameObject[] coins = GameObject.FindGameObjectsWithTag("Coin");
 
-        if (gob.Length == 0) return monister;
-        GameObject minCoin = FindMinDisObj(gob, this.gameObject.transform.position);
+        if (coins.Length == 0) return monster;
+        GameObject minCoin = FindMinDisObj(coins, this.gameObject.transform.position);
 
-        float temp = Vector3.Distance(monister.transform.position, this.gameObject.transform.position);
-        float temp1 = Vector3.Distance(minCoin.transform.position, this.gameObject.transform.position);
+        float distance = Vector3.Distance(monster.transform.position, this.gameObject.transform.position);
+        float coinDistance = Vector3.Distance(minCoin.transform.position, this.gameObject.transform.position);
 
-        if (temp <= temp1) return monister;
+        if (distance <= coinDistance) return monster;
         else return minCoin;
     }
 
@@ -580,14 +578,14 @@ public class RoleAttriBute : MonoBehaviour
             return;
         }
 
-        GameObject[] gob = GameObject.FindGameObjectsWithTag("Coin");
+        GameObject[] coins = GameObject.FindGameObjectsWithTag("Coin");
 
-        for (int i = 0; i < gob.Length; i++)
+        for (int i = 0; i < coins.Length; i++)
         {
             // The activeSelf check stops a coin hidden this frame from counting twice.
-            if (gob[i].activeSelf && Vector3.Distance(this.transform.position, gob[i].transform.position) <= 0.8f)
+            if (coins[i].activeSelf && Vector3.Distance(this.transform.position, coins[i].transform.position) <= 0.8f)
             {
-                gob[i].SetActive(false);
+                coins[i].SetActive(false);
                 CoinNum++;
                 every1++;
 
@@ -609,18 +607,18 @@ public class RoleAttriBute : MonoBehaviour
     /// </summary>
     public void WorldToUgui(Vector3 position, bool pickup)
     {
-        GameObject newbj = Instantiate(DealUI._instance.sprite, parents);
+        GameObject coin = Instantiate(DealUI._instance.sprite, parents);
         if (pickup)
         {
             DealUI._instance.music.clip = DealUI._instance.audioclip[0];
             DealUI._instance.music.Play();
         }
 
-        newbj.AddComponent<CoinFly>();
-        newbj.GetComponent<CoinFly>().Isbomb(false);
-        newbj.GetComponent<CoinFly>().isfly = true;
+        coin.AddComponent<CoinFly>();
+        coin.GetComponent<CoinFly>().Isbomb(false);
+        coin.GetComponent<CoinFly>().isfly = true;
     }
-    IEnumerator DealyHide()
+    IEnumerator DelayHide()
     {
         yield return new WaitForSeconds(AppearCoinTxt);
     }

@@ -59,10 +59,10 @@ public class RoleMovement : MonoBehaviour
             CurSpeed += Time.deltaTime * Accelerated;
             if (CurSpeed > Speed)
                 CurSpeed = Speed;
-            Quaternion q = Quaternion.LookRotation(Vector3.ProjectOnPlane(inputCenter, Vector3.up), Vector3.up);
+            Quaternion targetRotation = Quaternion.LookRotation(Vector3.ProjectOnPlane(inputCenter, Vector3.up), Vector3.up);
             // At 120 per second the Lerp factor reaches 1 within a frame at normal frame rates, so
             // turning is nearly instant.
-            transform.rotation = Quaternion.Lerp(transform.rotation, q, Time.deltaTime * RotaSpeed);
+            transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime * RotaSpeed);
             Cc.Move(transform.forward * CurSpeed * Time.deltaTime);
         }
         else

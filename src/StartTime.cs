@@ -65,19 +65,19 @@ public class StartTime : MonoBehaviour
     {
         SceneManager.LoadScene(0);
     }
-    public void SetRoleNum(GameObject[] go1,GameObject[] go2)
+    public void SetRoleNum(GameObject[] people,GameObject[] monsters)
     {
-        for(int i = 0;i< go1.Length;i++)
+        for(int i = 0;i< people.Length;i++)
         {
-          int Count=  go1[i].GetComponent<RoleAttriBute>().index;
-            rolenum[i].sprite = RandomMonster._instance.image[Count];
+          int roleIndex=  people[i].GetComponent<RoleAttriBute>().index;
+            rolenum[i].sprite = RandomMonster._instance.image[roleIndex];
         }
-        for (int i = 0; i < rolenum.Length-go1.Length; i++)
+        for (int i = 0; i < rolenum.Length-people.Length; i++)
         {
-            int Count = go2[i].GetComponent<RoleAttriBute>().index;
-            rolenum[go1.Length+i].sprite = RandomMonster._instance.image[Count];
+            int roleIndex = monsters[i].GetComponent<RoleAttriBute>().index;
+            rolenum[people.Length+i].sprite = RandomMonster._instance.image[roleIndex];
         }
-        slider.value = (float)go2.Length/ rolenum.Length;
+        slider.value = (float)monsters.Length/ rolenum.Length;
     }
 
 
@@ -139,7 +139,7 @@ public class StartTime : MonoBehaviour
         {
             isPlayTitle = false;
             title.gameObject.SetActive(true);
-            StartCoroutine(DealyPlayTitle());
+            StartCoroutine(DelayPlayTitle());
         }
         if (isenter == false)
         {
@@ -152,19 +152,19 @@ public class StartTime : MonoBehaviour
                 caltime.text = "开始游戏！";
                 matchUI();
                 GameDescribe.SetActive(false);
-                StartCoroutine(dealy());
+                StartCoroutine(DelayStart());
             }
         }
      
     }
 
-    IEnumerator DealyPlayTitle()
+    IEnumerator DelayPlayTitle()
     {
         yield return new WaitForSeconds(2f);
         title.gameObject.SetActive(false);
         silderimg.SetActive(true);
     }
-    IEnumerator dealy()
+    IEnumerator DelayStart()
     {
         yield return new WaitForSeconds(1f);
         caltime.gameObject.SetActive(false);
@@ -181,7 +181,7 @@ public class StartTime : MonoBehaviour
         followTarget._instance.music.Play();
         DealUI._instance.barAll.SetActive(true);
     }
-    IEnumerator DealyAppear()
+    IEnumerator DelayAppear()
     {
         yield return new WaitForSeconds(1f);
         silderimg.SetActive(false);
@@ -247,14 +247,14 @@ public class StartTime : MonoBehaviour
         if(silderimg.activeSelf == true && enterselect == false)
         {
             SelectGm += Time.deltaTime;
-            float xjt = -30 * SelectGm + 100;
+            float angle = -30 * SelectGm + 100;
             if (SelectGm >= 3f)
             {
                 SelectGm = 3f;
-                xjt = 10f;
+                angle = 10f;
             }
-            float rad = Mathf.Sin(xjt * Mathf.PI / 180f);
-            var roll = Time.deltaTime * ROLL_SPEED * rad;
+            float sin = Mathf.Sin(angle * Mathf.PI / 180f);
+            var roll = Time.deltaTime * ROLL_SPEED * sin;
             for (int i = 0; i < img.Length; i++)
             {
                 var item = img[i];
@@ -283,7 +283,7 @@ public class StartTime : MonoBehaviour
                             string name = DealUI._instance.bars[gm].transform.GetChild(0).GetChild(0).GetComponent<Text>().text;
                         
                             GMobj.transform.GetChild(4).GetComponent<Text>().text = "(" + "<color=#30F600>" +name +"</color>" + ")" + "现在成为僵尸";
-                            StartCoroutine(DealyAppear());
+                            StartCoroutine(DelayAppear());
                             RandomMonster.Gm = gm;
                             RandomMonster._instance.SettingMonister(gm);
                             enterselect = true;                      

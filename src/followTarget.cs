@@ -30,8 +30,8 @@ public class followTarget : MonoBehaviour
     public static Transform player;
     Vector3 distance;//两中心点的初始距离
     public float speed; //相机移动的速度
-    private Vector3 ve = Vector3.zero;
-    private Vector3 rendV = new Vector3(7.35f, 0.25f, 1.65f);
+    private Vector3 velocity = Vector3.zero;
+    private Vector3 winnerPos = new Vector3(7.35f, 0.25f, 1.65f);
     public static followTarget _instance = null;
     public bool isfinshmove = false;
    private Camera camera = null;
@@ -69,7 +69,7 @@ public class followTarget : MonoBehaviour
 
         if (isfinshmove == true && ischangeDis == false && isfinshGm==false)
         {
-            this.transform.position = Vector3.SmoothDamp(this.transform.position, player.position + distance, ref ve, 0);
+            this.transform.position = Vector3.SmoothDamp(this.transform.position, player.position + distance, ref velocity, 0);
         }
 
     }
@@ -82,11 +82,11 @@ public class followTarget : MonoBehaviour
             int index = 0;
             for (int  i = 0; i < RandomMonster._instance.CurrentplayList.Count; i++)
             {
-                int num = RandomMonster._instance.CurrentplayList[i].GetComponent<RoleAttriBute>().CoinNum;
-                if (num > maxNum)
+                int coins = RandomMonster._instance.CurrentplayList[i].GetComponent<RoleAttriBute>().CoinNum;
+                if (coins > maxNum)
                 {
                     index = i;
-                    maxNum = num;
+                    maxNum = coins;
                 }
             }
             RandomMonster._instance.CurrentplayList[index].GetComponent<RoleAttriBute>().cupNum += 1;
@@ -138,7 +138,7 @@ public class followTarget : MonoBehaviour
             isfinshGm = true;
             ischangeDis = false;
             v.GetComponent<Animator>().SetBool("isdance", true);
-            StartCoroutine(delay());
+            StartCoroutine(DelayRank());
         }
     }
     void EndScore()
@@ -151,23 +151,23 @@ public class followTarget : MonoBehaviour
         {
             for (int i = 0; i < RandomMonster._instance.CurrentplayList.Count;i++)
             {
-                 GameObject m = RandomMonster._instance.CurrentplayList[i];
-                 if(m.tag =="people")
+                 GameObject role = RandomMonster._instance.CurrentplayList[i];
+                 if(role.tag =="people")
                 {
-                    m.GetComponent<RoleAttriBute>().CoinNum += 5 ;
+                    role.GetComponent<RoleAttriBute>().CoinNum += 5 ;
                 }
-                if(m.tag == "monster")
+                if(role.tag == "monster")
                 {
-                    m.GetComponent<RoleAttriBute>().CoinNum -= 5;
-                    if(m.GetComponent<RoleAttriBute>().CoinNum < 0)
+                    role.GetComponent<RoleAttriBute>().CoinNum -= 5;
+                    if(role.GetComponent<RoleAttriBute>().CoinNum < 0)
                     {
-                        m.GetComponent<RoleAttriBute>().CoinNum = 0;
+                        role.GetComponent<RoleAttriBute>().CoinNum = 0;
                     }
                 }
             }
         }
     }
-    IEnumerator delay()
+    IEnumerator DelayRank()
     { 
         yield return new WaitForSeconds(2f);
         music.Stop();
@@ -187,12 +187,11 @@ public class followTarget : MonoBehaviour
         StartTime.st.rendcamera.gameObject.SetActive(true);
         StartTime.st.raw.gameObject.SetActive(true);
         StartTime.st.colorwin.gameObject.SetActive(false);
-        Quaternion ObjRotion = Quaternion.Euler(0f, 90f, 0f);
 
-        GameObject rendering = CalMaxScore(false);
-        GameObject Mywin = CalMaxScore(true);
+        GameObject winner = CalMaxScore(false);
+        GameObject self = CalMaxScore(true);
         StartTime.st.CoinUI.SetActive(false);
-        StartTime.st.go.transform.GetChild(6).GetComponent<Text>().text = Mywin.GetComponent<RoleAttriBute>().CoinNum.ToString();
+        StartTime.st.go.transform.GetChild(6).GetComponent<Text>().text = self.GetComponent<RoleAttriBute>().CoinNum.ToString();
       
         JsonObject jsonObj = NetworkService.GetJson(new object[]{
             "uid", NetworkService.Getinstance().uid,
@@ -205,31 +204,31 @@ public class followTarget : MonoBehaviour
             StartTime.st.coinRank.transform.GetChild(2).GetComponent<Text>().text = player["gold"].ToString();
         }, NetworkService.ServerType.Game);
 
-        GameObject obj =Instantiate(rendering, rendV, ObjRotion);
+        GameObject obj =Instantiate(winner, winnerPos, Quaternion.Euler(0f, 90f, 0f));
         for(int i = 0; i < RandomMonster._instance.CurrentplayList.Count; i++)
         {
             RandomMonster._instance.CurrentplayList[i].SetActive(false);
         }
         obj.GetComponent<NavMeshAgent>().enabled = false;
         obj.GetComponent<Animator>().SetBool("isdance", true);
-        StartCoroutine(DealtFiy());
+        StartCoroutine(DealtFly());
         isrender = true;
     }
 
-    IEnumerator DealtFiy()
+    IEnumerator DealtFly()
     {
         yield return new WaitForSeconds(1.3f);
 
         Transform canvas = GameObject.Find("Canvas").transform;
        int rankIndex = GetRank();
-       Vector3 tagetpos = new Vector3();
+       Vector3 targetPos = new Vector3();
         if (rankIndex >= 0)
         {
-            tagetpos = StartTime.st.parents.GetChild(rankIndex).GetChild(3).transform.position;
+            targetPos = StartTime.st.parents.GetChild(rankIndex).GetChild(3).transform.position;
             StartTime.st.parents.GetChild(rankIndex).GetChild(1).GetComponent<Text>().text += "(你)";
         }
 
-        GameObject coin = Instantiate(DealUI._instance.sprite, tagetpos, Quaternion.identity,canvas); //拷贝出来的胜利时飞出的coin
+        GameObject coin = Instantiate(DealUI._instance.sprite, targetPos, Quaternion.identity,canvas); //拷贝出来的胜利时飞出的coin
         coin.AddComponent<CoinFly>();
         coin.GetComponent<CoinFly>().Isbomb(false);
         coin.GetComponent<CoinFly>().isfly = true;
@@ -248,11 +247,11 @@ public class followTarget : MonoBehaviour
         {
             yield return null;
         }
-        int rankCount = RandomMonster._instance.CurrentplayList[GetRank()].GetComponent<RoleAttriBute>().CoinNum;
-        StartTime.st.coinRank.transform.GetChild(2).GetComponent<Text>().text = (allcoin + rankCount).ToString();
+        int roundCoins = RandomMonster._instance.CurrentplayList[GetRank()].GetComponent<RoleAttriBute>().CoinNum;
+        StartTime.st.coinRank.transform.GetChild(2).GetComponent<Text>().text = (allcoin + roundCoins).ToString();
 
         JsonObject jsonObj = NetworkService.GetJson(new object[]{
-            "gold", allcoin + rankCount,
+            "gold", allcoin + roundCoins,
             "trophy",0
         });
         NetworkService.Getinstance().Request("game.playerHandler.update", jsonObj, delegate (JsonObject arg)
