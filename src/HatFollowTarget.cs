@@ -6,7 +6,7 @@ public class HatFollowTarget : MonoBehaviour
     public AudioClip[] sound;
     public AudioSource music;
     public bool isfinshmove;
-    Vector3 ve;
+    Vector3 velocity;
     public static Transform player;
     Vector3 distance;
     public static HatFollowTarget _instance;
@@ -28,7 +28,7 @@ public class HatFollowTarget : MonoBehaviour
     {
         if (RandomPlayer._instance.IsStartTimer)
         {
-            transform.position = Vector3.SmoothDamp(transform.position, player.position + distance, ref ve, 0f);
+            transform.position = Vector3.SmoothDamp(transform.position, player.position + distance, ref velocity, 0f);
         }
 
     }

@@ -101,10 +101,10 @@ public class PlayerAttriBute: MonoBehaviour
             {
                 MoreThanHatTime = false;
                 gameObject.tag = "Hat";
-                GameObject A = RandomPlayer._instance.currentList[RandomPlayer._instance.Hatplayer];
-                A.tag = "people";
-                A.GetComponent<PlayerAttriBute>().isSwim = true;
-                PlayEffect(A, this.gameObject);
+                GameObject holder = RandomPlayer._instance.currentList[RandomPlayer._instance.Hatplayer];
+                holder.tag = "people";
+                holder.GetComponent<PlayerAttriBute>().isSwim = true;
+                PlayEffect(holder, this.gameObject);
                 RandomPlayer._instance.Hatplayer = index;
                 isappeartip();
                 an.SetBool("isrun", false);
@@ -130,10 +130,10 @@ public class PlayerAttriBute: MonoBehaviour
     public bool RandomGo(GameObject go)
     {
         list.Clear();
-        GameObject[] fgg = GameObject.FindGameObjectsWithTag("people");
-        for (int i = 0; i < fgg.Length; i++)
+        GameObject[] people = GameObject.FindGameObjectsWithTag("people");
+        for (int i = 0; i < people.Length; i++)
         {
-            list.Add(fgg[i].transform);
+            list.Add(people[i].transform);
         }
         SortObjsByDistance(go);
         for (int i = list.Count - 1; i > list.Count - 6; i--)
@@ -155,17 +155,17 @@ public class PlayerAttriBute: MonoBehaviour
         }
         an.SetBool("isrun",true);
         agent.isStopped = false;
-        GameObject go1 = GameObject.FindGameObjectWithTag("Hat");
-        if (go1 != null && !agent.isStopped && !isSwim && RandomPlayer._instance.Isenter )
+        GameObject hat = GameObject.FindGameObjectWithTag("Hat");
+        if (hat != null && !agent.isStopped && !isSwim && RandomPlayer._instance.Isenter )
         {
-            if (RandomGo(go1))
+            if (RandomGo(hat))
             {
                 return;
             }
                   
-            Vector3 fly = RandomPlayer._instance.RandomDis(RandomPlayer._instance.currentList[RandomPlayer._instance.Hatplayer]);
+            Vector3 fleePoint = RandomPlayer._instance.RandomDis(RandomPlayer._instance.currentList[RandomPlayer._instance.Hatplayer]);
             an.SetBool("isrun", true);
-            agent.SetDestination(fly);
+            agent.SetDestination(fleePoint);
             agent.isStopped = false;
             agent.angularSpeed = 360;
             agent.speed = RandomPlayer.Speed_normal;
@@ -183,15 +183,15 @@ public class PlayerAttriBute: MonoBehaviour
                 {
                     MoreThanHatTime = false;
                     gameObject.tag = "Hat";
-                    GameObject A = RandomPlayer._instance.currentList[RandomPlayer._instance.Hatplayer];
-                    A.tag = "people";
-                    PlayerAttriBute atr = A.GetComponent<PlayerAttriBute>();
-                    atr.isSwim = true;
+                    GameObject holder = RandomPlayer._instance.currentList[RandomPlayer._instance.Hatplayer];
+                    holder.tag = "people";
+                    PlayerAttriBute holderAttribute = holder.GetComponent<PlayerAttriBute>();
+                    holderAttribute.isSwim = true;
                     if (RandomPlayer._instance.Hatplayer != RandomPlayer.Self)
                     {
-                        atr.agent.isStopped = true;
+                        holderAttribute.agent.isStopped = true;
                     }
-                    PlayEffect(A, this.gameObject);
+                    PlayEffect(holder, this.gameObject);
                     RandomPlayer._instance.Hatplayer = index;
                     isappeartip();
                 }
@@ -220,11 +220,10 @@ public class PlayerAttriBute: MonoBehaviour
         if(!issDes&&!agent.isStopped )
         {
             issDes = true;
-            int ss = Random.Range(0, RandomPlayer._instance.POTS.Length);
-            agent.SetDestination(RandomPlayer._instance.POTS[ss].transform.position);
+            agent.SetDestination(RandomPlayer._instance.POTS[Random.Range(0, RandomPlayer._instance.POTS.Length)].transform.position);
             if(!ishat)
             {
-                agent.speed = RandomPlayer.Speed_normal; ; an.SetBool("isrun", true);
+                agent.speed = RandomPlayer.Speed_normal; an.SetBool("isrun", true);
             }
             else
             {

@@ -24,7 +24,7 @@ public class RandomPlayer: MonoBehaviour
     private const float ROLL_SPEED = 2000;
     public AudioClip[] sounds;
     public AudioSource music;
-    private List<GameObject> currentList2 = new List<GameObject>();
+    private List<GameObject> rankList = new List<GameObject>();
     public GameObject title;
     public Text DestinationTxt;
     public GameObject Destination;
@@ -56,8 +56,8 @@ public class RandomPlayer: MonoBehaviour
     private float angle;
     public GameObject go;
     private int PlayerNum = 8;
-    private Vector3 BurnPoint = new Vector3(8.11f, 0.25f, 19.73f);
-    private float Ridiu = 2f;
+    private Vector3 SpawnPoint = new Vector3(8.11f, 0.25f, 19.73f);
+    private float Radius = 2f;
     public static float Speed_normal = 4.8f;
     public static float Hat_Speed = 4f;
     public static int Self = 0;
@@ -77,11 +77,10 @@ public class RandomPlayer: MonoBehaviour
         POTS = GameObject.FindGameObjectsWithTag("pot");
         angle = 360 / PlayerNum;
         Self = UnityEngine.Random.Range(0, 1);
-        int SelectPlayer = UnityEngine.Random.Range(0, PlayerNum);
-        Hatplayer = SelectPlayer;
+        Hatplayer = UnityEngine.Random.Range(0, PlayerNum);
         for (int i = 0; i < PlayerNum; i++)
         {
-            SettingBurnPos(i, -i * angle / 180 * Mathf.PI);
+            SettingSpawnPos(i, -i * angle / 180 * Mathf.PI);
         }
         view = img[0].transform.parent as RectTransform;
         gap = Mathf.Abs(img[0].rectTransform.anchoredPosition.x - img[1].rectTransform.anchoredPosition.x);
@@ -89,7 +88,7 @@ public class RandomPlayer: MonoBehaviour
     }
     private void SortObjsByHatTime()
     {
-       currentList2.Sort((t1, t2) => t2.GetComponent<PlayerAttriBute>().ExitHatTime
+       rankList.Sort((t1, t2) => t2.GetComponent<PlayerAttriBute>().ExitHatTime
    .CompareTo(t1.GetComponent<PlayerAttriBute>().ExitHatTime)
        );
     }
@@ -100,7 +99,7 @@ public class RandomPlayer: MonoBehaviour
         {
             for (int i = 0; i < 8; i++)
             {
-                float score =(Mathf.Floor((currentList2[i].GetComponent<PlayerAttriBute>().ExitHatTime * 1 / (0.4f))));
+                float score = Mathf.Floor(rankList[i].GetComponent<PlayerAttriBute>().ExitHatTime / 0.4f);
                 tt[i].text = score.ToString();
             }
         }
@@ -125,9 +124,9 @@ public class RandomPlayer: MonoBehaviour
                 item.rectTransform.anchoredPosition = new Vector2(pos.x - rollX, pos.y);
                 if (item.rectTransform.anchoredPosition.x < edgeX)
                 {
-                    int other = i - 1;
-                    if (other < 0)
-                        other += img.Length;
+                    int lastIndex = i - 1;
+                    if (lastIndex < 0)
+                        lastIndex += img.Length;
                     if (SelectGm >= 3)
                     {
                         for (int j = 0; j < img.Length; j++)
@@ -135,22 +134,21 @@ public class RandomPlayer: MonoBehaviour
                             img[j].gameObject.SetActive(false);
                         }
                         GMobj.SetActive(true);
-                        int dd = Hatplayer;
                         GMobj.transform.GetChild(2).GetComponent<Image>().sprite = sprr[Hatplayer];
-                        string uname = DealUIHat._instance.bars[dd].transform.GetChild(0).GetChild(0).GetComponent<Text>().text;
+                        string uname = DealUIHat._instance.bars[Hatplayer].transform.GetChild(0).GetChild(0).GetComponent<Text>().text;
                         GMobj.transform.GetChild(4).GetComponent<Text>().text = "(<color=#30F600>" + uname + "</color>)现在拥有王冠";
-                        StartCoroutine(DealyAppear());
+                        StartCoroutine(DelayAppear());
                         enterselect = true;
                     }
-                    Image heihei = img[other];
-                    item.rectTransform.anchoredPosition = new Vector2(heihei.rectTransform.anchoredPosition.x + gap, item.rectTransform.anchoredPosition.y);
+                    Image last = img[lastIndex];
+                    item.rectTransform.anchoredPosition = new Vector2(last.rectTransform.anchoredPosition.x + gap, item.rectTransform.anchoredPosition.y);
                 }
 
             }
         }
        
     }
-    IEnumerator DealyAppear()
+    IEnumerator DelayAppear()
     {
         yield return new WaitForSeconds(1f);
         silderimg.SetActive(false);
@@ -169,23 +167,23 @@ public class RandomPlayer: MonoBehaviour
         {
             Mainscene.Randoms.Clear(); 
         }
-        int ra;
+        int sceneIndex;
         do
         {
-            ra = UnityEngine.Random.Range(1, 4);
-        } while (Mainscene.Randoms.Contains(ra));
-        Mainscene.Randoms.Add(ra);
+            sceneIndex = UnityEngine.Random.Range(1, 4);
+        } while (Mainscene.Randoms.Contains(sceneIndex));
+        Mainscene.Randoms.Add(sceneIndex);
 
-        SceneManager.LoadScene(ra);
+        SceneManager.LoadScene(sceneIndex);
     }
     public void initRank()
     {
         SortObjsByHatTime();
         for (int i = 0; i < parentsd.childCount; i++)
         {
-            parentsd.GetChild(i).GetChild(0).GetComponent<Image>().sprite = sprr[currentList2[i].GetComponent<PlayerAttriBute>().index];
-            parentsd.GetChild(i).GetChild(1).GetComponent<Text>().text = DealUIHat._instance.bars[currentList2[i].GetComponent<PlayerAttriBute>().index].transform.GetChild(0).GetChild(0).GetComponent<Text>().text;
-            float score = (Mathf.Floor((currentList2[i].GetComponent<PlayerAttriBute>().ExitHatTime * 1 / 0.4f)));
+            parentsd.GetChild(i).GetChild(0).GetComponent<Image>().sprite = sprr[rankList[i].GetComponent<PlayerAttriBute>().index];
+            parentsd.GetChild(i).GetChild(1).GetComponent<Text>().text = DealUIHat._instance.bars[rankList[i].GetComponent<PlayerAttriBute>().index].transform.GetChild(0).GetChild(0).GetComponent<Text>().text;
+            float score = Mathf.Floor(rankList[i].GetComponent<PlayerAttriBute>().ExitHatTime / 0.4f);
             parentsd.GetChild(i).GetChild(2).GetComponent<Text>().text = score.ToString();
         }
     }
@@ -203,15 +201,15 @@ public class RandomPlayer: MonoBehaviour
         {
             for(int j=0;j< currentList.Count;j++)
             {
-                if(currentList2[i]== currentList[j])
+                if(rankList[i]== currentList[j])
                 {
                     threeImage[i].sprite = sprr[j];
                 }
             }
         }
-        for(int i=0;i< currentList2.Count;i++)
+        for(int i=0;i< rankList.Count;i++)
         {
-            if (currentList2[i] == currentList[Self])
+            if (rankList[i] == currentList[Self])
             {  
                 order.text = "第" + (i + 1).ToString()+"名";
                 break;
@@ -244,9 +242,9 @@ public class RandomPlayer: MonoBehaviour
             AllTimer.gameObject.SetActive(true);
             AllTimer.transform.parent.gameObject.SetActive(true);
             AllGameTime -= Time.deltaTime;
-            float Acutally = Mathf.Floor(AllGameTime);
-            AllTimer.text = Acutally.ToString();
-            if (Acutally < 1)
+            float second = Mathf.Floor(AllGameTime);
+            AllTimer.text = second.ToString();
+            if (second < 1)
             {
                 isgameover = true;
                 IsStartTimer = false;
@@ -265,8 +263,8 @@ public class RandomPlayer: MonoBehaviour
                 }, NetworkService.ServerType.Game);
                 timer.gameObject.SetActive(false);
                 main.SetActive(true);
-                StartCoroutine(DealtFiy());
-                score=Mathf.Floor((currentList[Self].GetComponent<PlayerAttriBute>().ExitHatTime * 1 / 0.4f));
+                StartCoroutine(DealtFly());
+                score=Mathf.Floor(currentList[Self].GetComponent<PlayerAttriBute>().ExitHatTime / 0.4f);
                 coinnumber.text = score.ToString();
                 HatFollowTarget._instance.music.Stop();
                 HatFollowTarget._instance.music.clip = HatFollowTarget._instance.sound[1];
@@ -276,9 +274,9 @@ public class RandomPlayer: MonoBehaviour
     }
     private int GetRank()
     {
-        for (int i = 0; i < currentList2.Count; i++)
+        for (int i = 0; i < rankList.Count; i++)
         {
-            if (currentList2[i].GetComponent<HatMove>()!=null)
+            if (rankList[i].GetComponent<HatMove>()!=null)
             {
                 return i;
             }
@@ -299,10 +297,10 @@ public class RandomPlayer: MonoBehaviour
         title.gameObject.SetActive(false);
         silderimg.SetActive(true);
     }
-    private IEnumerator DealtFiy()
+    private IEnumerator DealtFly()
     {
         yield return new WaitForSeconds(1f);
-        Transform go = GameObject.Find("Canvas").transform;     
+        Transform canvas = GameObject.Find("Canvas").transform;     
         int rank = GetRank();
         Debug.Log("dd "+rank);
         Vector3 pos=new Vector3();
@@ -311,19 +309,19 @@ public class RandomPlayer: MonoBehaviour
          pos = parentsd.GetChild(rank).GetChild(3).transform.position;
          parentsd.GetChild(rank).GetChild(1).GetComponent<Text>().text += "(你)";
         }
-         GameObject g3= Instantiate(coinImage, pos,Quaternion.identity,go);
-       g3.AddComponent<Coinfly2>();
-        g3.GetComponent<Coinfly2>().isfly = true;
+         GameObject coin= Instantiate(coinImage, pos,Quaternion.identity,canvas);
+       coin.AddComponent<Coinfly2>();
+        coin.GetComponent<Coinfly2>().isfly = true;
         _instance.music.clip = _instance.sounds[0];
         _instance.music.Play();
-        StartCoroutine(DealtFiytxt());
+        StartCoroutine(DealtFlyText());
     }
-    IEnumerator DealtFiytxt()
+    IEnumerator DealtFlyText()
     {
         yield return new WaitForSeconds(1.5f);
-        float ssa=int.Parse(DestinationTxt.text)+score;
-        DestinationTxt.text = ssa.ToString();
-        JsonObject obj = NetworkService.GetJson("gold", ssa, "trophy",0);
+        float total=int.Parse(DestinationTxt.text)+score;
+        DestinationTxt.text = total.ToString();
+        JsonObject obj = NetworkService.GetJson("gold", total, "trophy",0);
         NetworkService.Getinstance().Request("game.playerHandler.update", obj, (arg) =>
         {
         
@@ -346,21 +344,20 @@ public class RandomPlayer: MonoBehaviour
         tips.SetActive(true);
         if (Hatplayer == Self)
         {
-            HatMove dds = currentList[Hatplayer].GetComponent<HatMove>();
-            dds.Speed = Hat_Speed;
-            dds.InitSpeed = Hat_Speed;
-            dds.transform.GetChild(4).gameObject.SetActive(true);
+            HatMove hatMove = currentList[Hatplayer].GetComponent<HatMove>();
+            hatMove.Speed = Hat_Speed;
+            hatMove.InitSpeed = Hat_Speed;
+            hatMove.transform.GetChild(4).gameObject.SetActive(true);
             tips.transform.GetChild(1).gameObject.SetActive(true);
             isstartHat = true;
         }
         else
         {
-            Animator ator = currentList[Hatplayer].GetComponent<Animator>();
+            Animator animator = currentList[Hatplayer].GetComponent<Animator>();
             NavMeshAgent nav = currentList[Hatplayer].GetComponent<NavMeshAgent>();
             nav.speed = Hat_Speed;
-            ator.SetBool("isrun", true);
-            int ss = UnityEngine.Random.Range(0, POTS.Length);
-            nav.SetDestination(POTS[ss].transform.position);
+            animator.SetBool("isrun", true);
+            nav.SetDestination(POTS[UnityEngine.Random.Range(0, POTS.Length)].transform.position);
             currentList[Hatplayer].transform.GetChild(4).gameObject.SetActive(true);
             tips.transform.GetChild(2).gameObject.SetActive(true);
         }
@@ -369,12 +366,11 @@ public class RandomPlayer: MonoBehaviour
         {
             if (i != Hatplayer && i != Self)
             {
-                Animator ator = currentList[i].GetComponent<Animator>();
+                Animator animator = currentList[i].GetComponent<Animator>();
                 NavMeshAgent nav = currentList[i].GetComponent<NavMeshAgent>();
                 nav.speed = Speed_normal;
-                ator.SetBool("isrun", true);
-                Vector3 fly = RandomDis(currentList[Hatplayer]);
-                nav.SetDestination(fly);
+                animator.SetBool("isrun", true);
+                nav.SetDestination(RandomDis(currentList[Hatplayer]));
                 nav.isStopped = false;
                 nav.angularSpeed = 360;
                 currentList[i].GetComponent<PlayerAttriBute>().issDes = false;
@@ -383,30 +379,28 @@ public class RandomPlayer: MonoBehaviour
     }
     public Vector3 RandomDis(GameObject go)
     {
-        Ridiu = 2f;
+        Radius = 2f;
         float x = go.transform.position.x;
         float y = go.transform.position.y;
         float z = go.transform.position.z;
         float angle=UnityEngine.Random.Range(0, 360)*Mathf.PI / 180;
-        float rx= Ridiu* Mathf.Cos(angle);
-        float rz= Ridiu * Mathf.Sin(angle);
-        Vector3 pos = new Vector3(x + rx, y, z + rz);
-        return pos;
+        float rx= Radius* Mathf.Cos(angle);
+        float rz= Radius * Mathf.Sin(angle);
+        return new Vector3(x + rx, y, z + rz);
     }
-     private void SettingBurnPos(int index,float angle)
+     private void SettingSpawnPos(int index,float angle)
     {
-        float x = Ridiu * Mathf.Cos(angle);
-        float z = Ridiu * Mathf.Sin(angle);
-        Vector3 pos = new Vector3(BurnPoint.x-z, BurnPoint.y, BurnPoint.z + x);
-        float da = angle * 180 / Mathf.PI;
-        Quaternion newRotation = Quaternion.LookRotation(Vector3.ProjectOnPlane(pos - BurnPoint, Vector3.up).normalized, Vector3.up);
+        float x = Radius * Mathf.Cos(angle);
+        float z = Radius * Mathf.Sin(angle);
+        Vector3 pos = new Vector3(SpawnPoint.x-z, SpawnPoint.y, SpawnPoint.z + x);
+        Quaternion newRotation = Quaternion.LookRotation(Vector3.ProjectOnPlane(pos - SpawnPoint, Vector3.up).normalized, Vector3.up);
         GameObject NPC = Instantiate(playerlist[index], pos, newRotation);
         currentList.Add(NPC);
-        currentList2.Add(NPC);
-        PlayerAttriBute atrr = NPC.AddComponent<PlayerAttriBute>();
+        rankList.Add(NPC);
+        PlayerAttriBute attribute = NPC.AddComponent<PlayerAttriBute>();
         NPC.tag = "people";
-        atrr.index = index;
-        atrr.Speed = 1.5f;
+        attribute.index = index;
+        attribute.Speed = 1.5f;
         if (index==Self)
         {
             HatFollowTarget.player = NPC.transform;
