@@ -7,7 +7,7 @@ using UnityEngine;
 public class BombCoinFly : MonoBehaviour
 {
 
-    private Vector3 v;
+    private Vector3 target;
     public bool isfly;
 
     void Update()
@@ -16,7 +16,7 @@ public class BombCoinFly : MonoBehaviour
         {
             return;
         }
-        v = BombRandomPlayer._instance.coinimage;
+        target = BombRandomPlayer._instance.coinimage;
 
         if (isfly)
         {
@@ -30,7 +30,7 @@ public class BombCoinFly : MonoBehaviour
 
         // Squared distance 0.2 is about 0.45 units; without this stop the lerp would never land
         // exactly.
-        if ((transform.position - v).sqrMagnitude < 0.2f)
+        if ((transform.position - target).sqrMagnitude < 0.2f)
         {
             this.isfly = false;
 

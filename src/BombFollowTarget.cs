@@ -9,7 +9,7 @@ public class BombFollowTarget : MonoBehaviour
     //目标点与摄像机之间的距离
     private Vector3 distance;
     public bool isfinshmove;
-    private Vector3 ve;
+    private Vector3 velocity;
     //摄像机
     public static BombFollowTarget _instance;
 
@@ -44,7 +44,7 @@ public class BombFollowTarget : MonoBehaviour
                 player = BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer].transform;
             }
             //始终保持与目标物体的距离不变
-            transform.position = Vector3.SmoothDamp(this.transform.position, player.position + distance, ref ve, 0);
+            transform.position = Vector3.SmoothDamp(this.transform.position, player.position + distance, ref velocity, 0);
         }
     }
 

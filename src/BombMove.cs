@@ -68,9 +68,9 @@ public class BombMove : MonoBehaviour
         float h = ETCInput.GetAxis("Horizontal");
         float z = ETCInput.GetAxis("Vertical");
         //根据上面得到的 水平，垂直建立一个新的向量。
-        Vector3 v3 = new Vector3(-h, 0f, -z);
+        Vector3 direction = new Vector3(-h, 0f, -z);
         //定义一个float类型的变量并且等于（人物与移动指针的距离）
-        float mag = v3.magnitude;
+        float mag = direction.magnitude;
         //声明一个数值如果（主角与移动指针的距离 >0.01）
         if (mag > 0.01f)
         {
@@ -84,7 +84,7 @@ public class BombMove : MonoBehaviour
                 CurSpeed = Speed;
             }
             //声明 Quaternion 变量，并让他等于 自身朝向目标方向的前进的 值
-            Quaternion dirRot = Quaternion.LookRotation(Vector3.ProjectOnPlane(v3, Vector3.up), Vector3.up);
+            Quaternion dirRot = Quaternion.LookRotation(Vector3.ProjectOnPlane(direction, Vector3.up), Vector3.up);
             // RotaSpeed 120 times deltaTime is above 1 at normal frame rates, so Lerp clamps and
             // turning is effectively instant.
             transform.rotation = Quaternion.Lerp(this.transform.rotation, dirRot, Time.deltaTime * RotaSpeed);

@@ -16,7 +16,7 @@ public class BombPlayerAttribute : MonoBehaviour
 
     public int CoinNumber;
     private bool isResetName;
-    private float tt;
+    private float lastPickTime;
     //炸弹检查时间
     public float ExploreTime;
     public float ZombExploreTime;
@@ -149,17 +149,16 @@ public class BombPlayerAttribute : MonoBehaviour
         {
             BombRandomPlayer._instance.Hatplayer = GameObject.FindGameObjectWithTag("Hat").GetComponent<BombPlayerAttribute>().index;
         }
-        Vector3 v = this.gameObject.transform.position - BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer].transform.position;
-        float mange = v.sqrMagnitude;
+        float sqrDistance = (this.gameObject.transform.position - BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer].transform.position).sqrMagnitude;
         // Pass needs squared distance below 0.7 (about 0.84 units), no active pass cooldown, and a
         // holder that is not swimming.
-        if (agent.isStopped == false && mange < 0.7f && BombRandomPlayer._instance.isexittime == false && BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer].GetComponent<BombPlayerAttribute>().isSwim == false)
+        if (agent.isStopped == false && sqrDistance < 0.7f && BombRandomPlayer._instance.isexittime == false && BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer].GetComponent<BombPlayerAttribute>().isSwim == false)
         {
             gameObject.tag = "Hat";
 
-            var c = BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer];
-            c.tag = "people";
-            PlayEffect(c, this.gameObject);
+            var holder = BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer];
+            holder.tag = "people";
+            PlayEffect(holder, this.gameObject);
             BombRandomPlayer._instance.Hatplayer = index;
             if (gameObject == BombRandomPlayer._instance.currentList[BombRandomPlayer.Self])
             {
@@ -185,10 +184,10 @@ public class BombPlayerAttribute : MonoBehaviour
         int index = 0;
         if (go.Length != 0)
         {
-            float temp = 7;
+            float farDistance = 7;
             for (int i = 0; i < go.Length; i++)
             {
-                if (Vector3.Distance(monster.transform.position, go[i].transform.position) >= temp)
+                if (Vector3.Distance(monster.transform.position, go[i].transform.position) >= farDistance)
                 {
                     list.Add(i);
                 }
@@ -251,9 +250,9 @@ public class BombPlayerAttribute : MonoBehaviour
                 if (agent.isStopped == false && isSwim == false && BombRandomPlayer._instance.Isenter == true && issDes == false)
                 {
                     issDes = true;
-                    var vec = FindMaxDisObj(hat, BombRandomPlayer._instance.POTS).transform.position;
+                    var destination = FindMaxDisObj(hat, BombRandomPlayer._instance.POTS).transform.position;
                     an.SetBool("isrun", true);
-                    agent.SetDestination(vec);
+                    agent.SetDestination(destination);
                     this.agent.isStopped = false;
                     agent.angularSpeed = 360;
                     agent.speed = BombRandomPlayer.Hat_Speed;
@@ -273,12 +272,11 @@ public class BombPlayerAttribute : MonoBehaviour
 
     private void FindDestination(GameObject go)
     {
-        // tt is the time of the last pick; this runs only about ten times a second.
-        if (Time.time - tt > 2f)
+        // This runs only about ten times a second.
+        if (Time.time - lastPickTime > 2f)
         {
-            tt = Time.time;
-            var vec = FindMaxDisObj(go, BombRandomPlayer._instance.POTS).transform.position;
-            agent.SetDestination(vec);
+            lastPickTime = Time.time;
+            agent.SetDestination(FindMaxDisObj(go, BombRandomPlayer._instance.POTS).transform.position);
         }
     }
 
@@ -295,15 +293,15 @@ public class BombPlayerAttribute : MonoBehaviour
         if (Vector3.Distance(BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer].transform.position, this.transform.position) < 0.7f && BombRandomPlayer._instance.isexittime == false && BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer].GetComponent<BombPlayerAttribute>().isSwim == false)
         {
             gameObject.tag = "Hat";
-            var c = BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer];
-            c.tag = "people";
-            var at = c.GetComponent<BombPlayerAttribute>();
+            var holder = BombRandomPlayer._instance.currentList[BombRandomPlayer._instance.Hatplayer];
+            holder.tag = "people";
+            var holderAttribute = holder.GetComponent<BombPlayerAttribute>();
             // A former AI holder is halted so it does not keep chasing after losing the bomb.
             if (BombRandomPlayer._instance.Hatplayer != BombRandomPlayer.Self)
             {
-                at.agent.isStopped = true;
+                holderAttribute.agent.isStopped = true;
             }
-            PlayEffect(c, this.gameObject);
+            PlayEffect(holder, this.gameObject);
             BombRandomPlayer._instance.Hatplayer = index;
             if (this.gameObject == BombRandomPlayer._instance.currentList[BombRandomPlayer.Self])
             {
@@ -362,12 +360,12 @@ public class BombPlayerAttribute : MonoBehaviour
         {
             // The holder chases the nearest non-holder; if none remain, the game ends after one
             // second.
-            GameObject[] go = GameObject.FindGameObjectsWithTag("people");
-            GameObject p = FindMinDisObj(go, transform.position);
-            if (p != null)
+            GameObject[] people = GameObject.FindGameObjectsWithTag("people");
+            GameObject nearest = FindMinDisObj(people, transform.position);
+            if (nearest != null)
             {
                 an.SetBool("isrun", true);
-                agent.SetDestination(p.transform.position);
+                agent.SetDestination(nearest.transform.position);
                 agent.isStopped = false;
                 agent.speed = BombRandomPlayer.Speed_normal;
                 agent.angularSpeed = 3600;
@@ -410,9 +408,8 @@ public class BombPlayerAttribute : MonoBehaviour
                     transform.GetChild(5).gameObject.SetActive(false);
                     // Random.Range(200, 201) with ints always returns 200, so the next swim comes
                     // 200 seconds later.
-                    float p = UnityEngine.Random.Range(200, 201);
+                    playSwimTime = UnityEngine.Random.Range(200, 201);
                     SwimTime = 0;
-                    playSwimTime = p;
                     an.SetBool("isrun", true);
                 }
             }
@@ -440,9 +437,9 @@ public class BombPlayerAttribute : MonoBehaviour
                 // destroyed.
                 DelayDes();
                 // The effect is offset 2.5 forward in Z and 0.2 down from the character.
-                Vector3 vv = new Vector3(transform.position.x, transform.position.y - 0.2f, transform.position.z + 2.5f);
+                Vector3 effectPos = new Vector3(transform.position.x, transform.position.y - 0.2f, transform.position.z + 2.5f);
                 //播放爆炸特效
-                GameObject eplore = Instantiate(BombRandomPlayer._instance.exploreeffect, vv, Quaternion.identity);
+                Instantiate(BombRandomPlayer._instance.exploreeffect, effectPos, Quaternion.identity);
                 if (gameObject == BombRandomPlayer._instance.currentList[BombRandomPlayer.Self])
                 {
                     BombRandomPlayer._instance.isappeartip(2);
@@ -463,31 +460,31 @@ public class BombPlayerAttribute : MonoBehaviour
     }
 
     /// <summary>
-    /// With no "people" left, p is null and GetComponent throws.
+    /// With no "people" left, nearest is null and GetComponent throws.
     /// </summary>
     public void DelayDes()
     {
-        GameObject[] go = GameObject.FindGameObjectsWithTag("people");
-        GameObject p = FindMinDisObj(go, transform.position);
-        var ops = p.GetComponent<BombPlayerAttribute>();
-        ops.gameObject.tag = "Hat";
+        GameObject[] people = GameObject.FindGameObjectsWithTag("people");
+        GameObject nearest = FindMinDisObj(people, transform.position);
+        var next = nearest.GetComponent<BombPlayerAttribute>();
+        next.gameObject.tag = "Hat";
         BombRandomPlayer._instance.isappeartip(1);
-        ops.transform.GetChild(6).gameObject.SetActive(true);
+        next.transform.GetChild(6).gameObject.SetActive(true);
         if (this.gameObject == BombRandomPlayer._instance.currentList[BombRandomPlayer.Self])
         {
             BombRandomPlayer._instance.SelfDestory = true;
-            BombFollowTarget.player = ops.transform;
+            BombFollowTarget.player = next.transform;
         }
 
-        if (ops.gameObject == BombRandomPlayer._instance.currentList[BombRandomPlayer.Self])
+        if (next.gameObject == BombRandomPlayer._instance.currentList[BombRandomPlayer.Self])
         {
-            ops.ZombExploreTime = UnityEngine.Random.Range(8, 11);
+            next.ZombExploreTime = UnityEngine.Random.Range(8, 11);
         }
         else
         {
-            ops.ZombExploreTime = UnityEngine.Random.Range(4, 6);
+            next.ZombExploreTime = UnityEngine.Random.Range(4, 6);
         }
-        BombRandomPlayer._instance.Hatplayer = ops.index;
+        BombRandomPlayer._instance.Hatplayer = next.index;
         // The eliminated character's index and coins are recorded; after seven eliminations the
         // game ends.
         BombRandomPlayer._instance.currentList3.Add(gameObject);
@@ -506,23 +503,23 @@ public class BombPlayerAttribute : MonoBehaviour
     /// Returns whichever is closer, monster or the nearest coin; monster wins ties and when no
     /// coins exist.
     /// </summary>
-    private GameObject JugeGetCoin(GameObject monister)
+    private GameObject JudgeGetCoin(GameObject monster)
     {
-        GameObject[] go = GameObject.FindGameObjectsWithTag("Coin");
-        if (go.Length == 0)
+        GameObject[] coins = GameObject.FindGameObjectsWithTag("Coin");
+        if (coins.Length == 0)
         {
-            return monister;
+            return monster;
         }
-        GameObject p2 = FindMinDisObj(go, this.gameObject.transform.position);
-        float distance = Vector3.Distance(monister.transform.position, this.gameObject.transform.position);
-        float distance2 = Vector3.Distance(p2.transform.position, this.gameObject.transform.position);
-        if (distance <= distance2)
+        GameObject minCoin = FindMinDisObj(coins, this.gameObject.transform.position);
+        float distance = Vector3.Distance(monster.transform.position, this.gameObject.transform.position);
+        float coinDistance = Vector3.Distance(minCoin.transform.position, this.gameObject.transform.position);
+        if (distance <= coinDistance)
         {
-            return monister;
+            return monster;
         }
         else
         {
-            return p2;
+            return minCoin;
         }
     }
 
@@ -534,16 +531,16 @@ public class BombPlayerAttribute : MonoBehaviour
         {
             return;
         }
-        GameObject[] go = GameObject.FindGameObjectsWithTag("Coin");
-        for (int i = 0; i < go.Length; i++)
+        GameObject[] coins = GameObject.FindGameObjectsWithTag("Coin");
+        for (int i = 0; i < coins.Length; i++)
         {
-            if (go[i].activeSelf == true)
+            if (coins[i].activeSelf == true)
             {
-                float distance = Vector3.Distance(this.transform.position, go[i].transform.position);
+                float distance = Vector3.Distance(this.transform.position, coins[i].transform.position);
                 // Coins within 0.8 units are collected and deactivated, so each is counted once.
                 if (distance <= 0.8f)
                 {
-                    go[i].SetActive(false);
+                    coins[i].SetActive(false);
                     CoinNumber++;
                     if (index == BombRandomPlayer.Self)
                     {
@@ -560,21 +557,20 @@ public class BombPlayerAttribute : MonoBehaviour
     public void WorldToUgui(Vector3 position, bool pickup)
     {
         //实现UGUI的重叠 
-        Vector3 v = new Vector3(position.x - 0.1f, position.y, position.z + 0.8f);
-        Vector2 viewPos = mainCamera.WorldToScreenPoint(v);
+        Vector2 viewPos = mainCamera.WorldToScreenPoint(new Vector3(position.x - 0.1f, position.y, position.z + 0.8f));
         Vector2 screenViewPos = new Vector2(Screen.width, Screen.height);
         // Converts screen coordinates to center-origin canvas coordinates by subtracting half the
         // screen size.
         Vector2 uguiPos = viewPos - screenViewPos / 2;
-        var go = Instantiate(BombRandomPlayer._instance.coinImage, canvas);
+        var coin = Instantiate(BombRandomPlayer._instance.coinImage, canvas);
         if (pickup)
         {
             BombRandomPlayer._instance.music.clip = BombRandomPlayer._instance.sounds[0];
             BombRandomPlayer._instance.music.Play();
         }
 
-        go.AddComponent<CoinFly>();
-        go.GetComponent<CoinFly>().Isbomb(true);
-        go.GetComponent<CoinFly>().isfly = true;
+        coin.AddComponent<CoinFly>();
+        coin.GetComponent<CoinFly>().Isbomb(true);
+        coin.GetComponent<CoinFly>().isfly = true;
     }
 }

@@ -33,9 +33,9 @@ public class BombRandomPlayer : MonoBehaviour
     public bool isstartHat;
     public GameObject tips;
     public GameObject silder;
-    private float Ridiu = 2f;
+    private float Radius = 2f;
     private int PlayerNum = 8;
-    private Vector3 BurnPoint = new Vector3(8.11f, 0.25f, 19.73f);
+    private Vector3 SpawnPoint = new Vector3(8.11f, 0.25f, 19.73f);
     public GameObject exploreeffect;
     public GameObject GameDescribe;
     bool enterEnd;
@@ -183,11 +183,10 @@ public class BombRandomPlayer : MonoBehaviour
         POTS = GameObject.FindGameObjectsWithTag("pot");
         angle = 360f / PlayerNum;
         Self = UnityEngine.Random.Range(0, 1);
-        int num = UnityEngine.Random.Range(0, PlayerNum);
-        Hatplayer = num;
+        Hatplayer = UnityEngine.Random.Range(0, PlayerNum);
         for (int i = 0; i < PlayerNum; i++)
         {
-            SettingBurnPos(i, -i * angle / 180 * Mathf.PI);
+            SettingSpawnPos(i, -i * angle / 180 * Mathf.PI);
         }
         view = img[0].transform.parent as RectTransform;
         gap = Mathf.Abs(img[0].rectTransform.anchoredPosition.x - img[1].rectTransform.anchoredPosition.x);
@@ -223,16 +222,16 @@ public class BombRandomPlayer : MonoBehaviour
         if (silderimg.activeSelf && (!enterselect) && issliderimg)
         {
             SelectGm += Time.deltaTime;
-            float spnum = (-30) * SelectGm + 100;
+            float angle = (-30) * SelectGm + 100;
             if (SelectGm >= 3)
             {
                 SelectGm = 3;
-                spnum = 10;
+                angle = 10;
 
             }
             // sp转换为角度
-            float radian = Mathf.Sin(spnum * Mathf.PI /180.0f);
-            float distance = Time.deltaTime * ROLL_SPEED * radian;
+            float sin = Mathf.Sin(angle * Mathf.PI /180.0f);
+            float distance = Time.deltaTime * ROLL_SPEED * sin;
             for (int index = 0; index < img.Length; index++)
             {
                 Image image = img[index];
@@ -261,7 +260,7 @@ public class BombRandomPlayer : MonoBehaviour
                         GMobj.transform.GetChild(4).GetComponent<Text>().text = "(<color=#30F600>" + hatName + "</color>)" + "现在成为炸弹人";
                         GMobj.transform.GetChild(2).GetComponent<Image>().sprite = sprr[Hatplayer];
 
-                        StartCoroutine(DealyAppear());
+                        StartCoroutine(DelayAppear());
                         enterselect = true;
                         AllTimer.transform.gameObject.SetActive(true);
                         AllTimer.transform.parent.gameObject.SetActive(true);
@@ -273,7 +272,7 @@ public class BombRandomPlayer : MonoBehaviour
          
         }
     }
-    IEnumerator DealyAppear()
+    IEnumerator DelayAppear()
     {
         yield return new WaitForSeconds(1f);
         silderimg.SetActive(false);
@@ -305,10 +304,10 @@ public class BombRandomPlayer : MonoBehaviour
                 {
                     silder.transform.GetChild(i).GetComponent<Image>().sprite = sprr[currentPlayers[i - 4].GetComponent<BombPlayerAttribute>().index];
                 }
-                int havelename = currentPlayers.Length + 1 + 2 + 1;
-                for (int b = havelename; b < (currentList3.Count + havelename); b++)
+                int firstOutChild = currentPlayers.Length + 1 + 2 + 1;
+                for (int b = firstOutChild; b < (currentList3.Count + firstOutChild); b++)
                 {
-                    silder.transform.GetChild(b).GetComponent<Image>().sprite = sprr[indexlist[b - havelename]];
+                    silder.transform.GetChild(b).GetComponent<Image>().sprite = sprr[indexlist[b - firstOutChild]];
                 }
                 silder.GetComponent<Slider>().value = (currentList3.Count) / 8f;
 
@@ -324,13 +323,13 @@ public class BombRandomPlayer : MonoBehaviour
         {
             Mainscene.Randoms.Clear();
         }
-        int selectnum;
+        int sceneIndex;
         do
         {
-            selectnum = UnityEngine.Random.Range(1, 4);
-        } while (Mainscene.Randoms.Contains(selectnum));
-        Mainscene.Randoms.Add(selectnum);
-        SceneManager.LoadScene(selectnum);
+            sceneIndex = UnityEngine.Random.Range(1, 4);
+        } while (Mainscene.Randoms.Contains(sceneIndex));
+        Mainscene.Randoms.Add(sceneIndex);
+        SceneManager.LoadScene(sceneIndex);
 
 
     }
@@ -448,7 +447,7 @@ public class BombRandomPlayer : MonoBehaviour
                 main.SetActive(true);
                 flycoin.SetActive(false);
                 FindThree();
-                StartCoroutine(DealtFiy());
+                StartCoroutine(DealtFly());
                 coinnumber.text = (score).ToString();
                 BombFollowTarget._instance.music.Stop();
                 BombFollowTarget._instance.music.clip = BombFollowTarget._instance.sound[1];
@@ -488,7 +487,7 @@ public class BombRandomPlayer : MonoBehaviour
     }
  
 
-    IEnumerator DealtFiy()
+    IEnumerator DealtFly()
     {
 
         yield return new WaitForSeconds(1);
@@ -506,11 +505,11 @@ public class BombRandomPlayer : MonoBehaviour
         go.GetComponent<BombCoinFly>().isfly = true;
         music.clip = sounds[0];
         music.Play();
-        StartCoroutine(DealtFiytxt());
+        StartCoroutine(DealtFlyText());
         
     }
 
-    IEnumerator DealtFiytxt()
+    IEnumerator DealtFlyText()
     {
         yield return new WaitForSeconds(1.5f);
 
@@ -550,8 +549,7 @@ public class BombRandomPlayer : MonoBehaviour
             NavMeshAgent navMeshAgent = currentList[Hatplayer].GetComponent<NavMeshAgent>();
             navMeshAgent.speed = Speed_normal;
             animator.SetBool("isrun", true);
-            int num = UnityEngine.Random.Range(0, POTS.Length);
-            navMeshAgent.SetDestination(POTS[num].transform.position);
+            navMeshAgent.SetDestination(POTS[UnityEngine.Random.Range(0, POTS.Length)].transform.position);
             currentList[Hatplayer].transform.GetChild(6).gameObject.SetActive(true);
             currentList[Hatplayer].GetComponent<BombPlayerAttribute>().ZombExploreTime = UnityEngine.Random.Range(4, 6);
         }
@@ -563,8 +561,7 @@ public class BombRandomPlayer : MonoBehaviour
                 NavMeshAgent navMeshAgent = currentList[i].GetComponent<NavMeshAgent>();
                 navMeshAgent.speed = Hat_Speed;
                 animator.SetBool("isrun", true);
-                Vector3 a = RandomDis(currentList[Hatplayer]);
-                navMeshAgent.SetDestination(a);
+                navMeshAgent.SetDestination(RandomDis(currentList[Hatplayer]));
                 navMeshAgent.isStopped = false;
                 navMeshAgent.angularSpeed = 360f;
                 currentList[i].GetComponent<BombPlayerAttribute>().issDes = false;
@@ -592,32 +589,30 @@ public class BombRandomPlayer : MonoBehaviour
 
     public Vector3 RandomDis(GameObject go)
     {
-        Ridiu = 2;
+        Radius = 2;
         float positionx = go.transform.position.x;
         float positiony = go.transform.position.y;
         float positionz = go.transform.position.z;
         float angle = UnityEngine.Random.Range(0, 360) * Mathf.PI / 180;
-        float dx = Ridiu * Mathf.Cos(angle);
-        float dz = Ridiu * Mathf.Sin(angle);
+        float dx = Radius * Mathf.Cos(angle);
+        float dz = Radius * Mathf.Sin(angle);
         return new Vector3(positionx + dx, positiony, positionz + dz);
     }
-    void SettingBurnPos(int index, float angle) //计算位置
+    void SettingSpawnPos(int index, float angle) //计算位置
     {
-        float dx = Ridiu * Mathf.Cos(angle);
-        float dz = Ridiu * Mathf.Sin(angle);
+        float dx = Radius * Mathf.Cos(angle);
+        float dz = Radius * Mathf.Sin(angle);
 
-        Vector3 v2 = new Vector3((BurnPoint.x - dz), BurnPoint.y, (BurnPoint.z + dx));
-        Quaternion rotation = Quaternion.LookRotation(Vector3.ProjectOnPlane(v2 - BurnPoint, Vector3.up).normalized, Vector3.up);
-        GameObject go = Instantiate(playerlist[index], v2, rotation);
+        Vector3 pos = new Vector3((SpawnPoint.x - dz), SpawnPoint.y, (SpawnPoint.z + dx));
+        Quaternion rotation = Quaternion.LookRotation(Vector3.ProjectOnPlane(pos - SpawnPoint, Vector3.up).normalized, Vector3.up);
+        GameObject go = Instantiate(playerlist[index], pos, rotation);
         currentList.Add(go);
         var atr = go.AddComponent<BombPlayerAttribute>();
         go.tag = "people";
         atr.index = index;
         atr.Speed = 1.5f;
-        float SwimTime = UnityEngine.Random.Range(0, 1);
-        float playSwimTime = UnityEngine.Random.Range(200, 201);
-        atr.SwimTime = SwimTime;
-        atr.playSwimTime = playSwimTime;
+        atr.SwimTime = UnityEngine.Random.Range(0, 1);
+        atr.playSwimTime = UnityEngine.Random.Range(200, 201);
         if (index == Self)
         {
             BombFollowTarget.player = go.transform;
