@@ -5,13 +5,13 @@ using UnityEngine;
 public class EvriroAndroidSdkInstance
 {
 
-    const string ANDROID_JAVE_CLASS_NAME = "com.unity3d.player.UnityPlayer";
+    const string ANDROID_JAVA_CLASS_NAME = "com.unity3d.player.UnityPlayer";
    public AndroidJavaClass AndroidJavaClass;
    public AndroidJavaObject AndroidJavaObject;
 
     public EvriroAndroidSdkInstance()
     {
-        AndroidJavaClass = new AndroidJavaClass(ANDROID_JAVE_CLASS_NAME);
+        AndroidJavaClass = new AndroidJavaClass(ANDROID_JAVA_CLASS_NAME);
         AndroidJavaObject = AndroidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
 
         Debug.Log("@@##evriro android sdk instance 构建成功！");

@@ -33,11 +33,10 @@ public class Login : MonoBehaviour
     public void Rate()
     {
         //1334 为项目宽度 , 750为设置的高度
-        float a = 1334f * Screen.width / 750f;
-        // On a 750x1334 screen, a is 1334 and rate is 1.0. On a 750x1624 screen, rate is
+        float designHeight = 1334f * Screen.width / 750f;
+        // On a 750x1334 screen, designHeight is 1334 and rate is 1.0. On a 750x1624 screen, rate is
         // 1624/1334, about 1.22.
-        float rate = Screen.height / a;
-        this.rate = rate;
+        rate = Screen.height / designHeight;
     }
 
 
@@ -75,13 +74,13 @@ public class Login : MonoBehaviour
             PlayerPrefs.SetString("name", SelfName);
         }
 
-        JsonObject msg2 = NetworkService.GetJson("id", SelfName);
+        JsonObject loginMsg = NetworkService.GetJson("id", SelfName);
         // Gate login must reply first. Its uid, token, host and port are stored on the service and
         // ReConnect runs before loadPlayer is sent.
-        NetworkService.Getinstance().Request("gate.gateHandler.login", msg2, arg =>
+        NetworkService.Getinstance().Request("gate.gateHandler.login", loginMsg, arg =>
         {
             var id = arg["uid"];
-            var t = arg["token"];
+            var token = arg["token"];
             var ip = arg["host"];
             var port = arg["port"];
             NetworkService.Getinstance().ip = ip.ToString();
@@ -90,17 +89,17 @@ public class Login : MonoBehaviour
 
             id = int.Parse(id.ToString());
             NetworkService.Getinstance().uid = id;
-            t = t.ToString();
-            NetworkService.Getinstance().token = t;
+            token = token.ToString();
+            NetworkService.Getinstance().token = token;
             NetworkService.Getinstance().ReConnect(true);
 
 
-            JsonObject msg3 = NetworkService.GetJson("uid", id, "token", t);
+            JsonObject loadMsg = NetworkService.GetJson("uid", id, "token", token);
 
 
-            NetworkService.Getinstance().Request("connector.entryHandler.loadPlayer", msg3, s =>
+            NetworkService.Getinstance().Request("connector.entryHandler.loadPlayer", loadMsg, reply =>
             {
-                var player = s["player"] as JsonObject;
+                var player = reply["player"] as JsonObject;
                 Debug.Log(player);
                  
                 // coinNum stays 0 until this reply. int.Parse throws if gold is not an integer

@@ -47,8 +47,8 @@ public partial class Mainscene : MonoBehaviour
     public void MatchUi()
     {
         //1334 为项目宽度 , 750为设置的高度
-        float a = 1334f * Screen.width / 750f;
-        float rate=Screen.height / a ;
+        float designHeight = 1334f * Screen.width / 750f;
+        float rate=Screen.height / designHeight ;
         // With rate 1.0, add is 0. With rate 1.2, add is -28, so both offsets become +14 and self
         // shifts up 14 units.
         float add= 140f - 140f * rate;
@@ -81,7 +81,7 @@ public partial class Mainscene : MonoBehaviour
 
     public static bool isenter=false;
 
-    private bool iseenter;
+    private bool isRefreshing;
 
     public void ClickStartBtn()
     {
@@ -95,16 +95,16 @@ public partial class Mainscene : MonoBehaviour
         }
 
 
-        int num = 0;
+        int sceneIndex = 0;
         do
         {
             // Range(1, 4) yields 1 to 3, used as build indices. The loop ends because fewer than
             // three are taken here.
-            num = UnityEngine.Random.Range(1, 4);
+            sceneIndex = UnityEngine.Random.Range(1, 4);
 
-        } while (Randoms.Contains(num));
-        Randoms.Add(num);
-        SceneManager.LoadScene(num);
+        } while (Randoms.Contains(sceneIndex));
+        Randoms.Add(sceneIndex);
+        SceneManager.LoadScene(sceneIndex);
     }
 
     private void Awake()
@@ -113,8 +113,7 @@ public partial class Mainscene : MonoBehaviour
         // Builds a fixed pool of 50 rows once, so positions past 50 are never shown.
         for (int i = 0; i < MAX_RANK_ITEM_SIZE; i++)
         {
-            GameObject t = Instantiate(rankitem, parents);
-            RankItems.Add(t.GetComponent<RankItem>());
+            RankItems.Add(Instantiate(rankitem, parents).GetComponent<RankItem>());
         }
         MatchUi();
     }
@@ -130,7 +129,7 @@ public partial class Mainscene : MonoBehaviour
         ranks.SetActive(true);
 
         JsonObject msg = NetworkService.GetJson();
-        NetworkService.Getinstance().Request("connector.rankHandler.getRank", msg, cd,NetworkService.ServerType.Game);
+        NetworkService.Getinstance().Request("connector.rankHandler.getRank", msg, OnGetRank,NetworkService.ServerType.Game);
     }
 
     // Update is called once per frame
@@ -138,9 +137,9 @@ public partial class Mainscene : MonoBehaviour
     {
         // Refreshes one row per frame, with the own row highlighted, until all pooled rows are
         // done.
-        if (iseenter)
+        if (isRefreshing)
         {
-            int index = s;
+            int index = refreshIndex;
             if (index < RankItems.Count)
             {
                 var obj = RankItems[index];
@@ -150,7 +149,7 @@ public partial class Mainscene : MonoBehaviour
                     obj.gameObject.SetActive(true);
                     var item = playerlist[index];
                     // selfRank is one-based, so it is compared with index + 1.
-                    obj.SetItem(index + 1, item.CoinNum, item.Name, selfRank == index + 1 ? true : false);
+                    obj.SetItem(index + 1, item.CoinNum, item.Name, selfRank == index + 1);
                 }
                 else
                 {
@@ -159,12 +158,12 @@ public partial class Mainscene : MonoBehaviour
             }
             else
             {
-                iseenter = false;
+                isRefreshing = false;
             }
-            s++;
+            refreshIndex++;
         }
     }
-    int s = 0;
+    int refreshIndex = 0;
 
 
     int selfRank = 0;
@@ -172,8 +171,8 @@ public partial class Mainscene : MonoBehaviour
     {
         // First fills every row without a highlight, then Update redoes them one per frame with
         // the highlight.
-        s = 0;
-        iseenter = true;
+        refreshIndex = 0;
+        isRefreshing = true;
 
         for (int i = 0; i < RankItems.Count; i++)
         {
@@ -219,11 +218,9 @@ public partial class Mainscene : MonoBehaviour
 
     void SetSelf()
     {
-        string rank;
         if (selfRank <= 0)
         {
-            rank = "未上榜";
-            self.transform.GetChild(4).GetComponent<Text>().text = rank;
+            self.transform.GetChild(4).GetComponent<Text>().text = "未上榜";
         }
         else
         {

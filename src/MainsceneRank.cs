@@ -6,7 +6,7 @@ public partial class Mainscene
     /// The getRank reply: "list" holds the board by gold, "rank" the player's own place (1-based,
     /// -1 when not on the board).
     /// </summary>
-    void cd(JsonObject arg)
+    void OnGetRank(JsonObject arg)
     {
         playerlist.Clear();
         JsonArray list = arg["list"] as JsonArray;

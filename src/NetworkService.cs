@@ -86,7 +86,7 @@ public class NetworkService
     /// Unsubscribes before disposing so no state event reaches a dead client, and leaves the
     /// disconnected flag set so the next request rebuilds.
     /// </summary>
-    void CleaUpPomelo()
+    void CleanUpPomelo()
     {
         if (pomeloClient != null)
         {
@@ -107,11 +107,9 @@ public class NetworkService
         {
             pomeloClient = new PomeloClient(); 
             pomeloClient.NetWorkStateChangedEvent += OnNetWorkStateChangedEvent;
-            string node = ip;
-            int port = Port;
             // Events are registered only after connect succeeds, and the flag is cleared on init
             // so the pending request is not dropped.
-            pomeloClient.initClient(node, port, () =>
+            pomeloClient.initClient(ip, Port, () =>
             {
                 isDisConnect = false;
                 JsonObject user = new JsonObject();
@@ -185,7 +183,7 @@ public class NetworkService
     /// </summary>
     public void ReConnect(bool v)
     {
-        CleaUpPomelo();
+        CleanUpPomelo();
     }
 
     void _Notice(PomeloClient pc, string api, JsonObject msg)

@@ -42,7 +42,7 @@ public class RankItem : MonoBehaviour
 
         // Rolled even for the local player, whose head is always Heads[3]; Heads needs at least
         // four entries.
-        int temp = Random.Range(0, Heads.Length);
+        int headIndex = Random.Range(0, Heads.Length);
 
         if (isself)
         {
@@ -50,7 +50,7 @@ public class RankItem : MonoBehaviour
         }
         else
         {
-            ImgHead.sprite = Heads[temp];
+            ImgHead.sprite = Heads[headIndex];
         }
 
 

@@ -64,7 +64,7 @@ public class TestSdkPanel : MonoBehaviour
             EvriroSdkManager.Instance.ShowVideo(GetReward);
 
         });
-        BtnGetCloudMessageInfomation.onClick.AddListener(CleckOpenFromCloudMsg);
+        BtnGetCloudMessageInfomation.onClick.AddListener(ShowCloudMessageInfomation);
         BtnDotEvent.onClick.AddListener(TestDotEvent);
         BtnSetUserProperty.onClick.AddListener(TestSetUserProperty);
     }
@@ -87,7 +87,7 @@ public class TestSdkPanel : MonoBehaviour
     {
         TxtDebug.text = "领取视频奖励成功！";
     }
-    void CleckOpenFromCloudMsg()
+    void ShowCloudMessageInfomation()
     {
         TxtDebug.text = "云控制信息：" + EvriroSdkManager.Instance.GetCloudMessageInfomation();
     }
