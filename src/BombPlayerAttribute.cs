@@ -316,10 +316,10 @@ public class BombPlayerAttribute : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the bomb marker (child 6) from g1 to g2, plays a pass sound, and sets isexittime to
-    /// block immediate passes back.
+    /// Moves the bomb marker (child 6) from oldHolder to newHolder, plays a pass sound, and sets
+    /// isexittime to block immediate passes back.
     /// </summary>
-    public void PlayEffect(GameObject g1, GameObject g2)
+    public void PlayEffect(GameObject oldHolder, GameObject newHolder)
     {
         if (BombRandomPlayer._instance.isgameover)
         {
@@ -328,7 +328,7 @@ public class BombPlayerAttribute : MonoBehaviour
         if (BombRandomPlayer._instance.SelfDestory == true)
         {
             // After the own player exploded, the camera follows each new holder.
-            BombFollowTarget.player = g2.transform;
+            BombFollowTarget.player = newHolder.transform;
         }
 
         // Characters whose names contain playerlist entries 5, 6 or 7 get sounds[2] instead of
@@ -344,8 +344,8 @@ public class BombPlayerAttribute : MonoBehaviour
             BombRandomPlayer._instance.music.Play();
         }
         // Child 6 must be the bomb marker on every character prefab.
-        g1.transform.GetChild(6).gameObject.SetActive(false);
-        g2.transform.GetChild(6).gameObject.SetActive(true);
+        oldHolder.transform.GetChild(6).gameObject.SetActive(false);
+        newHolder.transform.GetChild(6).gameObject.SetActive(true);
         BombRandomPlayer._instance.isexittime = true;
     }
 

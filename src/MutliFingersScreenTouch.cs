@@ -26,7 +26,7 @@ public class MutliFingersScreenTouch : MonoBehaviour {
 			
 			Vector3 pos = gesture.GetTouchToWorldPoint(5f); 
 
-			GameObject current = (GameObject) GameObject.Instantiate( touchGameObject, pos, Quaternion.identity);
+			GameObject current = GameObject.Instantiate( touchGameObject, pos, Quaternion.identity);
 			// touchGameObject must carry FingerTouch, or this throws. Each spawned object gets the
 			// index of the finger that created it.
 			current.GetComponent<FingerTouch>().InitTouch( gesture.fingerIndex);

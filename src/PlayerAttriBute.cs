@@ -198,10 +198,10 @@ public class PlayerAttriBute: MonoBehaviour
             }
         }
     }
-   public void PlayEffect(GameObject g1, GameObject g2)
+   public void PlayEffect(GameObject oldHolder, GameObject newHolder)
     {
-        g1.transform.GetChild(5).gameObject.SetActive(true);
-        g1.GetComponent<Animator>().SetBool("isrun",false);
+        oldHolder.transform.GetChild(5).gameObject.SetActive(true);
+        oldHolder.GetComponent<Animator>().SetBool("isrun",false);
         if (transform.gameObject.name.Contains(RandomPlayer._instance.playerlist[7].name) || transform.gameObject.name.Contains(RandomPlayer._instance.playerlist[5].name) || transform.gameObject.name.Contains(RandomPlayer._instance.playerlist[6].name))
         {
             RandomPlayer._instance.music.clip = RandomPlayer._instance.sounds[2];
@@ -212,8 +212,8 @@ public class PlayerAttriBute: MonoBehaviour
             RandomPlayer._instance.music.clip = RandomPlayer._instance.sounds[1];
             RandomPlayer._instance.music.Play();
         }
-        g1.transform.GetChild(4).gameObject.SetActive(false);
-        g2.transform.GetChild(4).gameObject.SetActive(true);
+        oldHolder.transform.GetChild(4).gameObject.SetActive(false);
+        newHolder.transform.GetChild(4).gameObject.SetActive(true);
    }
     public void HatNotSelf(bool ishat=true)
     {
