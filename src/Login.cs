@@ -34,8 +34,8 @@ public class Login : MonoBehaviour
     {
         //1334 为项目宽度 , 750为设置的高度
         float designHeight = 1334f * Screen.width / 750f;
-        // On a 750x1334 screen, designHeight is 1334 and rate is 1.0. On a 750x1624 screen, rate is
-        // 1624/1334, about 1.22.
+        // On a 750x1334 screen, designHeight is 1334 and rate is 1.0. On a 750x1624 screen, rate
+        // is 1624/1334, about 1.22.
         rate = Screen.height / designHeight;
     }
 

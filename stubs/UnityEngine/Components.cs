@@ -181,7 +181,6 @@ namespace UnityEngine
     {
         public float skinWidth = 0.08f;
         public bool isGrounded;
-        float fallSpeed;
 
         public void Move(Vector3 motion)
         {
@@ -205,14 +204,6 @@ namespace UnityEngine
                 pos.y += motion.y;
             }
             transform.position = pos;
-        }
-
-        /// <summary>Moves along the ground at speed per second (y ignored) and falls under gravity.</summary>
-        public bool SimpleMove(Vector3 speed)
-        {
-            fallSpeed = isGrounded ? 0 : fallSpeed - 9.81f * Time.deltaTime;
-            Move(new Vector3(speed.x, 0, speed.z) * Time.deltaTime + Vector3.up * (fallSpeed * Time.deltaTime));
-            return isGrounded;
         }
     }
 }
